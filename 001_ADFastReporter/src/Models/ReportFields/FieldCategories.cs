@@ -1,0 +1,31 @@
+namespace ADFastReporter.Models.ReportFields;
+
+public enum FieldCategories
+{
+    NAMES_CATEGORY = 1,
+    ADDRESS_CATEGORY,
+    ORGANIZATION_CATEGORY,
+    CONTACT_INFO_CATEGORY,
+    MEMBERSHIP_CATEGORY,
+    MEMBERS_CATEGORY,
+    ACCOUNT_STATUS_CATEGORY,
+    PASSWORD_STATUS_CATEGORY,
+    PROFILE_CATEGORY,
+    EXHANGE_GENERAL_CATEGORY,
+    STORAGE_LIMITS_CATEGORY,
+    DELIVERY_CATEGORY,
+    EXCHANGE_POLICIES_CATEGORY,
+    MOBILE_SERVICES_PROTOCOLS_CATEGORY,
+    PRINTER_CATEGORY,
+    GPO_CATEGORY,
+    GPO_LINKED_CATEGORY,
+    PARENT_CATEGORY,
+    EXCHANGE_EXTENSIONS,
+    SKYPE_FOR_BUSINESS,
+    /// <summary>
+    /// SYSTEM and CUSTOM sit at 100 and 200, apart from the run 1 to 20, so appending members
+    /// before them leaves both values unchanged.
+    /// </summary>
+    SYSTEM_CATEGORY = 100,
+    CUSTOM_CATEGORY = 200,
+}
