@@ -43,10 +43,10 @@ namespace ADFastReporterLib
         public static string DBEngineVersion = String.Empty;
 
         /// <summary>
-        /// Placeholders are the file path and the decrypted password, in that order. With
-        /// "Password" set, the library opens the file as an encrypted database.
+        /// The placeholder is the file path. The database is a plain SQLite file, opened without a
+        /// password (the SQLite build in use has no encryption codec).
         /// </summary>
-        private const string ConnectionString = "Data Source={0};Version=3;Password={1}";                
+        private const string ConnectionString = "Data Source={0};Version=3";                
         private const string DBFilePath = "ADFastReporterFreeDB.db";
         private const string PassCrypted = "kPz1LVYtW9d4EnFmYtsnt3/n1LZTNVl1gdJv7QsBeElqgoXZEd5ynmtwaJAqb0YDw7qARGo1bfQaraVm8Ceyk2C5lyEp1hmErcClez0W/qSDSELnn7Ex3RWYQ8Sn8Itd9bynSY13uI+Sa/cEw3pGRXiKfBWChayOSsm1+PzPqieXbzxDvWK/wTfgr61J+cjN";
 
@@ -177,7 +177,7 @@ namespace ADFastReporterLib
             // that case lands in the else branch.
             if (File.Exists(dbPath))
             {
-                return String.Format(ConnectionString, dbPath, Crypto.Decrypt(PassCrypted));
+                return String.Format(ConnectionString, dbPath);
             }
             else
             {

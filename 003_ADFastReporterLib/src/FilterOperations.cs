@@ -539,7 +539,20 @@ namespace ADFastReporterLib
             IsNotIncludedIn,
             IsShorterThan,
             IsLongerThan,
-            ThisMonth
+            ThisMonth,
+            // Names the Windows Forms filter editor uses, appended so stored ids keep their
+            // meaning. The first seven are the stored operations above; the last three have no
+            // operation here and are never offered.
+            IsNotEmpty = NotEmpty,
+            LessThanDaysAgo = InLast,
+            GreaterThanDaysAgo = InNext,
+            InTheLast = GreaterRelative,
+            NotInTheLast = LessRelative,
+            IsBetweenDates = Between,
+            IsNotBetweenDatess = NotBetween,
+            ThisYear = ThisMonth + 1,
+            InTheNext3Months,
+            InTheNextMonth
         }
     }
 }

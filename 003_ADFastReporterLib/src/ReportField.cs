@@ -12,7 +12,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 
 namespace ADFastReporterLib
 {
-	public class ReportField
+	public partial class ReportField
 	{
 		/// <summary>
 		/// These data type codes are stored as DataType and compared by value. The numbering has

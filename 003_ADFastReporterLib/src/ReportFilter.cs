@@ -67,7 +67,7 @@ namespace ADFastReporterLib
             get
             {
                 // Empty ldap filter
-                if (ReportField.EmptyLdapFilter(Field.DataType))
+                if (Field != null && ReportField.EmptyLdapFilter(Field.DataType))
                     return true;
 
                 // Local fields

@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace ADFastReporterLib
 {
-    public enum ExportFormats { CSV = 1, EXCEL, HTML, CSV_APPEND};
+    public enum ExportFormats { CSV = 1, EXCEL, HTML, CSV_APPEND, Excel = EXCEL};
 
     public class TaskRunner
     {
