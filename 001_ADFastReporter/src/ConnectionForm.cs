@@ -353,7 +353,7 @@ namespace ADFastReporter
         private void testBackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             TestResults results = new TestResults();
-            results.success = Connection.TestConnection(((TestArgs)e.Argument).username, ((TestArgs)e.Argument).pass, ((TestArgs)e.Argument).domain, ref results.errors);
+            results.success = Connection.TestConnection(((TestArgs)e.Argument).username, ((TestArgs)e.Argument).pass, ((TestArgs)e.Argument).domain, out results.errors);
             
             e.Result = results;
         }
@@ -367,7 +367,7 @@ namespace ADFastReporter
             }
             else
             {                                            
-                // TestConnection fills errors through ref. When it is empty, a generic hint is
+                // TestConnection fills errors through out. When it is empty, a generic hint is
                 // shown instead.
                 if (!string.IsNullOrEmpty(((TestResults)e.Result).errors))
                 {

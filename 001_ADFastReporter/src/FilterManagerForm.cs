@@ -504,10 +504,11 @@ namespace ADFastReporter
         //create a calendar/date controls
         private Control[] CreateDateFilter(FilterOperations.Operations operation, string value = null)
         {
-            // These range tests depend on the declaration order of FilterOperations.Operations.
-            // Operations inside either range need no value, so no value controls are created.
-            if (((operation >= FilterOperations.Operations.Yesterday) && (operation <= FilterOperations.Operations.ThisYear)) || 
-                (operation >= FilterOperations.Operations.InTheNext3Months && operation <= FilterOperations.Operations.InTheNextMonth))
+            // These operations need no value, so no value controls are created.
+            if (new[] { FilterOperations.Operations.Today, FilterOperations.Operations.Yesterday, FilterOperations.Operations.Tomorrow,
+                    FilterOperations.Operations.PriorYear, FilterOperations.Operations.BeyondYear, FilterOperations.Operations.IsBeforeToday,
+                    FilterOperations.Operations.ThisMonth, FilterOperations.Operations.ThisYear, FilterOperations.Operations.InTheNext3Months,
+                    FilterOperations.Operations.InTheNextMonth }.Contains(operation))
                 return new Control[] { };
 
             // The day count is limited to 1..10000, with no decimals.

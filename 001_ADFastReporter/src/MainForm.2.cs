@@ -178,8 +178,8 @@ namespace ADFastReporter
             }
             catch (Exception ex)
             {
-                // The logger returns the text that is then shown to the user.
-                string message = ExceptionHelperLog.Log(ex, "Main form load error.");
+                // The logger returns the exception that is then shown to the user.
+                Exception message = ExceptionHelperLog.Log(ex, "Main form load error.");
                 ExceptionHelperDisplay.DisplaySorry(message, true);
                 // Exit tells the form's owner that loading failed and the application should
                 // close.
@@ -198,11 +198,19 @@ namespace ADFastReporter
 
         private void CheckForUpdatesStartup()
         {
-            // A null result means there is nothing to show, and the menu item stays hidden.
-            NewVersionInfo versionInfo = GetVersionUpdates();
-            if (versionInfo != null)
+            // A null result means there is nothing to show, and the menu item stays hidden. A
+            // failed check is only logged: on this thread it would end the program.
+            try
             {
-                ShowUpdateToolStrip(versionInfo);
+                NewVersionInfo versionInfo = GetVersionUpdates();
+                if (versionInfo != null)
+                {
+                    ShowUpdateToolStrip(versionInfo);
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelperLog.Log(ex, "Update check at startup.");
             }
         }
 
@@ -625,7 +633,7 @@ namespace ADFastReporter
             }
             catch (Exception ex)
             {
-                string message = ExceptionHelperLog.Log(ex, "Unable to load report.");
+                Exception message = ExceptionHelperLog.Log(ex, "Unable to load report.");
                 ExceptionHelperDisplay.Display(message, "Something went wrong. Unable to load report." + Environment.NewLine +
                     "Please, try again and if problem repeats then contact with support@syverio.com.", MessageBoxIcon.Error);
             }
@@ -744,10 +752,10 @@ namespace ADFastReporter
                             reportTabControl.SelectedIndex = 7;
                             break;
                     }
-                    // Only the top-level nodes of the tree are searched. The loop stops at the
-                    // first node whose ReportForm id matches, and no selection change happens when
-                    // none matches.
-                    foreach (TreeNode node in reportTypes[reportTabControl.SelectedIndex].TypeParams.ReportView.Nodes)
+                    // The report forms are the children of the top-level group nodes. The loop
+                    // stops at the first node whose ReportForm id matches, and no selection change
+                    // happens when none matches.
+                    foreach (TreeNode node in reportTypes[reportTabControl.SelectedIndex].TypeParams.ReportView.Nodes.Cast<TreeNode>().SelectMany(group => group.Nodes.Cast<TreeNode>()))
                     {
                         if (node.Tag != null && ((ReportForm)node.Tag)._ID == info.ReportFormId)
                         {

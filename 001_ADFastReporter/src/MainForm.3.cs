@@ -53,6 +53,22 @@ namespace ADFastReporter
 
         private void removeFilterButton_Click(object sender, EventArgs e)
         {
+            try
+            {
+                // Deletes the filter selected in the list, then reloads and redraws the list as
+                // the filter manager does.
+                ReportFilter filter = (ReportFilter)reportTypes[reportTabControl.SelectedIndex].TypeParams.FilterListBox.SelectedItem;
+                if (selectedReport != null && filter != null)
+                {
+                    ReportFilter.Delete(filter._ID);
+                    dbHelper.RefreshReportFilters(selectedReport, reportTypes[reportTabControl.SelectedIndex].ReportType.FieldsList);
+                    reportTypes[reportTabControl.SelectedIndex].ShowFilters(selectedReport);
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelperDisplay.DisplaySorry(ExceptionHelperLog.Log(ex, "Main form - remove filter."));
+            }
         }
 
         private void MainForm_Shown(object sender, EventArgs e)
@@ -86,9 +102,9 @@ namespace ADFastReporter
                     f.Setup(reportTypes, selectedConnection, reportTypes[reportTabControl.SelectedIndex].ReportType.TypeId, null, false);
                     if (f.ShowDialog() == DialogResult.OK)
                     {
-                        // Report type ids start at 1 and tab indexes at 0, so type 2 selects tab
-                        // 1. This relies on the tabs being in type-id order.
-                        reportTabControl.SelectedIndex = f.SelectedReportType - 1;
+                        // Report type ids are 10, 20 ... 80 and tab indexes start at 0, so type 20
+                        // selects tab 1. This relies on the tabs being in type-id order.
+                        reportTabControl.SelectedIndex = f.SelectedReportType / 10 - 1;
                         reportTypes[reportTabControl.SelectedIndex].LoadReportForms(false);
                     }
                 }
@@ -993,15 +1009,20 @@ namespace ADFastReporter
         }
 
         /// <summary>
-        /// Posts the edition name and the running version as form fields and returns the reply
-        /// decoded as UTF-8. A WebException is logged and turned into an empty string, which
+        /// Posts the edition name and the running version as form fields to the update server
+        /// named by the ADFR_UPDATE_SERVER environment variable and returns the reply decoded as
+        /// UTF-8. A WebException is logged and turned into an empty string, which
         /// GetVersionUpdates treats as "no update". Any other exception reaches the caller's catch.
         /// </summary>
         private string SendRequest()
         {
 
             string app = "ADFastReporterFree";
-            string url = "https://syverio.com/get_version.php";
+            string url = Environment.GetEnvironmentVariable("ADFR_UPDATE_SERVER");
+            if (string.IsNullOrEmpty(url))
+            {
+                throw new InvalidOperationException("No update server is set (ADFR_UPDATE_SERVER).");
+            }
 
             try
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ADFastReporter.Drawing;
 using ADFastReporterLib;
 
 namespace ADFastReporter

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ADFastReporterLib;
-using ADFastReporter.Drawing;
 
 namespace ADFastReporter
 {

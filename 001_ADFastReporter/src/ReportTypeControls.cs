@@ -62,6 +62,8 @@ namespace ADFastReporter
             listView.Groups.Add(new ListViewGroup("GPO_CATEGORY", "GPO"));
             listView.Groups.Add(new ListViewGroup("GPO_LINKED_CATEGORY", "GPO Links"));
             listView.Groups.Add(new ListViewGroup("PARENT_CATEGORY", "Parent"));
+            listView.Groups.Add(new ListViewGroup("EXCHANGE_EXTENSIONS", "Exchange Extensions"));
+            listView.Groups.Add(new ListViewGroup("SKYPE_FOR_BUSINESS", "Skype for Business"));
             listView.Groups.Add(new ListViewGroup("SYSTEM_CATEGORY", "System"));
             listView.ShowGroups = true;
         }
@@ -81,6 +83,7 @@ namespace ADFastReporter
         {
             ReportList = ReportType.LoadReports();
             TypeParams.ReportView.Nodes.Clear();
+            TypeParams.MenuItem.DropDownItems.Clear();
             TreeNode builtInReports = null;
             TreeNode customReports = null;
             foreach (ReportForm reportForm in ReportList)

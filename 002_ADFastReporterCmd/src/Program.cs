@@ -86,9 +86,9 @@ public class Program
         if (!File.Exists(settingsPath))
         {
             if (config != null)
-                DbLocation = config.GetConnectionString("SqliteConnection").Replace("%APPDATA%", VersionUtils.GetLocalAppDataFolder());
+                DbLocation = (config.GetConnectionString("SqliteConnection") ?? "Data Source=%APPDATA%/adfastreporter.db").Replace("%APPDATA%", VersionUtils.GetLocalAppDataFolder());
             else
-                DbLocation = "Data Source=%APPDATA%\\adfastreporter.db".Replace("%APPDATA%", VersionUtils.GetLocalAppDataFolder());
+                DbLocation = "Data Source=%APPDATA%/adfastreporter.db".Replace("%APPDATA%", VersionUtils.GetLocalAppDataFolder());
         }
         else
         {

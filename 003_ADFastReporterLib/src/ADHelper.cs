@@ -40,7 +40,7 @@ namespace ADFastReporterLib
         public static Dictionary<string, Dictionary<string, string>> FindObjects(Connection connection, string SearchFilter)
         {
             Dictionary<string, Dictionary<string, string>> ObjectForest = new Dictionary<string, Dictionary<string, string>>();
-            using (DirectoryEntry entry = Domain.GetDomain(connection.GetContext()).GetDirectoryEntry())
+            using (DirectoryEntry entry = connection.GetRootEntry())
             using (DirectorySearcher searcher = new DirectorySearcher(entry))
             {
                 searcher.PageSize = 1000;

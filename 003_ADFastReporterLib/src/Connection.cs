@@ -155,6 +155,25 @@ namespace ADFastReporterLib
             }
         }
 
+        /// <summary>
+        /// The domain's root entry. Where System.DirectoryServices.ActiveDirectory is not
+        /// implemented (Mono), the naming context the server's rootDSE names, on that server.
+        /// </summary>
+        public DirectoryEntry GetRootEntry()
+        {
+            try
+            {
+                using (Domain domain = Domain.GetDomain(GetContext()))
+                    return domain.GetDirectoryEntry();
+            }
+            catch (NotImplementedException)
+            {
+                string user = UseCurrentUser ? null : Username, pass = UseCurrentUser ? null : Password;
+                using (DirectoryEntry rootDSE = new DirectoryEntry("LDAP://" + Server, user, pass))
+                    return new DirectoryEntry("LDAP://" + Server + "/" + rootDSE.Properties["defaultNamingContext"].Value, user, pass);
+            }
+        }
+
         public bool IsForestMode2008()
         {
             bool result = false;
@@ -204,6 +223,22 @@ namespace ADFastReporterLib
                         errors = "Logon failed. Check your credentials.";
                     }
                     return false;
+                }
+                catch (NotImplementedException)
+                {
+                    // Mono has no NativeObject, and reads its rootDSE from a path without a DN:
+                    // reading that forces the bind instead.
+                    try
+                    {
+                        using (DirectoryEntry root = new DirectoryEntry("LDAP://" + domain, userName, pass))
+                            root.RefreshCache();
+                        return true;
+                    }
+                    catch (Exception ex)
+                    {
+                        errors = "Unexpected error occurred: " + ex.Message;
+                        return false;
+                    }
                 }
             }
         }        

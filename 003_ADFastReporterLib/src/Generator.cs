@@ -245,8 +245,19 @@ namespace ADFastReporterLib
       {
         OnProgressChanged(new ProgressChangedArgs("Preparing connection", TYPE_INFO));
 
-        DirectoryContext context = connection.GetContext();
-        Domain domain = Domain.GetDomain(context);
+        DirectoryContext context = null;
+        Domain domain = null;
+        try
+        {
+          context = connection.GetContext();
+          domain = Domain.GetDomain(context);
+        }
+        catch (NotImplementedException ex)
+        {
+          // Mono has no System.DirectoryServices.ActiveDirectory: the connection's server is
+          // searched, and the domain, forest and DC lookups below fail and are logged.
+          ExceptionHelperLog.Log(ex, "Failed to get domain.");
+        }
 
 #region get domain data
         version2008 = false;
@@ -272,11 +283,13 @@ namespace ADFastReporterLib
           }
         }
 
-        rootEntry = domain.GetDirectoryEntry();
+        rootEntry = domain != null ? domain.GetDirectoryEntry() : connection.GetRootEntry();
 
         // With a fixed server context, that server is used. Otherwise any DC found for the domain
         // is used, and the other DCs are queried later for non-replicated values.
-        if (context.ContextType == DirectoryContextType.DirectoryServer)
+        if (domain == null)
+          domainControllerName = connection.Server;
+        else if (context.ContextType == DirectoryContextType.DirectoryServer)
           domainControllerName = context.Name;
         else
           domainControllerName = domain.FindDomainController().Name;
@@ -394,7 +407,8 @@ namespace ADFastReporterLib
               // Deleted objects are searched only when isDeleted is a field or filter, and
               // isDeleted is then always loaded so that IsDeleted can read it.
               includeDeletedObjects = IncludeDeletedObjects(selectedReport.Filters, FieldList);
-              searcher.Tombstone = includeDeletedObjects;
+              if (includeDeletedObjects)
+                SetTombstone(searcher);
               searcher.CacheResults = false;
 
               foreach (ReportField curField in FieldList)
@@ -512,7 +526,7 @@ namespace ADFastReporterLib
 
                 searcher.Filter = sb.ToString();
 
-                Logger.WriteLog("Starting search using LDAP filter: " + searcher.Filter + "; Show deleted objects = " + searcher.Tombstone);
+                Logger.WriteLog("Starting search using LDAP filter: " + searcher.Filter + "; Show deleted objects = " + includeDeletedObjects);
                 OnProgressChanged(new ProgressChangedArgs("Starting LDAP search", TYPE_INFO));
 
                 // FindAll is lazy. The search actually runs as the results are enumerated below.
@@ -2085,6 +2099,14 @@ namespace ADFastReporterLib
     /// This is a case-insensitive membership test. It returns false on an empty list and throws on
     /// a null list.
     /// </summary>
+    /// <summary>
+    /// Kept apart so that Generate compiles where DirectorySearcher has no Tombstone (Mono).
+    /// </summary>
+    private static void SetTombstone(DirectorySearcher searcher)
+    {
+      searcher.Tombstone = true;
+    }
+
     public static bool ListContainsString(List<string> List, string Str)
     {
       foreach (string CurrentRecord in List)

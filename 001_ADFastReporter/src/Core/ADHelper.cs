@@ -1,6 +1,5 @@
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
-using System.Security.Principal;
 using ADFastReporter.Models;
 using Microsoft.Extensions.Logging;
 using System.Net.Sockets;
@@ -182,17 +181,15 @@ public class ADHelper
 
             // The DN is escaped so that commas, parentheses and similar characters in it cannot
             // change the filter's structure.
-            ds.Filter = "((distinguishedName=" +
-                FixLdapSpecialChars(dnString) + "))";
+            ds.Filter = "(distinguishedName=" +
+                FixLdapSpecialChars(dnString) + ")";
             ds.PropertiesToLoad.Add("objectSID");
 
-            SecurityIdentifier sid = new((byte[])ds.FindOne().Properties["objectSid"][0], 0);
+            byte[] sid = (byte[])ds.FindOne().Properties["objectSid"][0];
 
-            // Returns only the last dash-separated part of the SID string, which is the RID. For
-            // example, S-1-5-21-1-2-3-1104 gives "1104".
-            var sidTokens = sid.ToString().Split(new char[] { '-' });
-
-            return sidTokens[sidTokens.Length - 1];
+            // Returns only the last sub-authority of the SID, which is the RID. For example,
+            // S-1-5-21-1-2-3-1104 gives "1104".
+            return BitConverter.ToUInt32(sid, sid.Length - 4).ToString();
 
         }
         catch (Exception ex)

@@ -1,11 +1,16 @@
 using System.DirectoryServices;
 using ADFastReporter.Models;
-using static ADFastReporter.Models.ReportFields;
+using ADFastReporter.Models.ReportFields;
 
 namespace ADFastReporter.Core;
 
 public class BelongsToGroupsHelper
 {
+    /// <summary>
+    /// The user setting UseGCUniversalGroups, set by the Generator for each run.
+    /// </summary>
+    public static bool UseGCUniversalGroups { get; set; }
+
     /// <summary>
     /// Gets memberships of a user or group
     /// </summary>
@@ -44,7 +49,7 @@ public class BelongsToGroupsHelper
             }
 
             //get universal groups from GC
-            if (Options.UseGCUniversalGroups && searchResult.Properties.Contains(field.ExtraNames[2]))//object distinguishedName
+            if (UseGCUniversalGroups && searchResult.Properties.Contains(field.ExtraNames[2]))//object distinguishedName
             {
                 GetUniversalGroupsGC((string)searchResult.Properties[field.ExtraNames[2]][0], groupMemberships, connection, gcIp);
             }
@@ -105,7 +110,7 @@ public class BelongsToGroupsHelper
     /// <param name="currentGroup"></param>
     /// <param name="level"></param>
     /// <param name="parentGroup"></param>
-    public static void GetInheritedMemberships(string domainControllerName, Connection connection, Dictionary<string, List<string>> GroupCache, List<string> inheritedMemberships, string currentGroup, int level, string parentGroup = "", bool cached = false)
+    public static void GetInheritedMemberships(string domainControllerName, Connection connection, Dictionary<string, List<string>> GroupCache, List<string> inheritedMemberships, string currentGroup, int level = 0, string parentGroup = "", bool cached = false)
     {
         //we have already inspected this group, no more work is needed
         if (inheritedMemberships.Contains(currentGroup))

@@ -2,6 +2,7 @@ using ADFastReporter.Database;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -18,8 +19,7 @@ namespace ADFastReporter.Core
     /// </summary>
     public class FilterUtils
     {
-        private readonly SQLiteDbContext _db; // контекст бд ЧТЕНИЕ-ЗАПИСЬ
-        private readonly ReadonlySQLiteDBContext _readDB; // контекст бд ТОЛЬКО ЧТЕНИЕ
+        private readonly IServiceScopeFactory _scopeFactory; // контексты бд создаются на каждое чтение (класс - singleton)
         private readonly ILogger<FilterUtils> _log;
         /// <summary>
         /// One fractional digit and a literal Z. Every value passed to this format is converted to
@@ -33,11 +33,24 @@ namespace ADFastReporter.Core
         private const string bitwiseCompare = ":1.2.840.113556.1.4.803:"; // для поиска включений по битовой маске (sysFlag, groupType,userAccountControl)
         private DirectoryEntry adEntry;
 
-        public FilterUtils(ILogger<FilterUtils> log, SQLiteDbContext dBContext, ReadonlySQLiteDBContext readDb)
+        public FilterUtils(ILogger<FilterUtils> log, IServiceScopeFactory scopeFactory)
         {
             _log = log;
-            _db = dBContext;
-            _readDB = readDb;
+            _scopeFactory = scopeFactory;
+        }
+
+        /// <summary>
+        /// Reads one saved filter group with its criteria and their fields. AsNoTracking loads a
+        /// detached snapshot, so editing the result writes nothing back.
+        /// </summary>
+        private FilterGroup LoadGroup(int filterGroupId)
+        {
+            using var scope = _scopeFactory.CreateScope();
+            return scope.ServiceProvider.GetRequiredService<ReadonlySQLiteDBContext>().FilterGroup
+            .AsNoTracking()
+            .Include(group => group.Criterias)
+            .ThenInclude(criteria => criteria.Field)
+            .FirstOrDefault(x => x.Id == filterGroupId);
         }
 
         /// <summary>
@@ -121,13 +134,7 @@ namespace ADFastReporter.Core
         {
             bool localFilterNeeded = false;
 
-            // AsNoTracking loads a detached snapshot with its criteria and fields, so editing the
-            // result does not write back through this context.
-            var filterGroup = _db.FilterGroup
-            .AsNoTracking()
-            .Include(group => group.Criterias)
-            .ThenInclude(criteria => criteria.Field)
-            .FirstOrDefault(x => x.Id == filterGroupId);
+            var filterGroup = LoadGroup(filterGroupId);
             if (filterGroup != null)
             {
                 // Recursion stops at the first criterion that needs local filtering. A sub group
@@ -163,11 +170,7 @@ namespace ADFastReporter.Core
             bool useBaseFilter = true;
             bool requiresGC = false;
 
-            var filterGroup = _db.FilterGroup
-            .AsNoTracking()
-            .Include(group => group.Criterias)
-            .ThenInclude(criteria => criteria.Field)
-            .FirstOrDefault(x => x.Id == filterGroupId);
+            var filterGroup = LoadGroup(filterGroupId);
 
             StringBuilder criterias = new StringBuilder();
             if (filterGroup != null)
@@ -428,11 +431,11 @@ namespace ADFastReporter.Core
             {
                 // The DN is replaced by a SID looked up through adEntry, so the filter compares
                 // against the SID rather than the DN text.
-                critVal = ADHelper.GetSidFromDN(critVal, this.adEntry); // находим SID группы и проставляем его как значение фильтре
+                critVal = ADHelper.GetSidFromDN(criteria.Value, this.adEntry); // находим SID группы и проставляем его как значение фильтре
             }
             if (field.DataType == FieldDataTypes.MEMBER_DIRECT)
             {
-                compVal = ADHelper.GetSidFromDN(critVal, this.adEntry); // находим SID группы и проставляем его как значение фильтре
+                compVal = ADHelper.GetSidFromDN(criteria.Value, this.adEntry); // находим SID группы и проставляем его как значение фильтре
             }
 
             // GROUP_SCOPE (Type=4 - Builtin In -1610612736 | DomainLocal Out 4 )
@@ -774,6 +777,178 @@ namespace ADFastReporter.Core
         }
 
         /// <summary>
+        /// Builds the search of a report form: the LDAP filter (the form's base filter unless an
+        /// object type criterion replaces it, ANDed with its saved filter tree) and what the
+        /// search needs besides it for the fields shown. rootEntry is the domain the SID lookups of
+        /// group criteria go to.
+        /// </summary>
+        public FilterParams GetFilterParams(ReportForm reportForm, List<BaseReportField> fields, DirectoryEntry rootEntry)
+        {
+            adEntry = rootEntry;
+            var filterParams = new FilterParams();
+            var groupFilter = new GroupFilter();
+            if (reportForm.FilterGroupId != null)
+            {
+                groupFilter = GetGroupFilter(reportForm.FilterGroupId.Value, reportForm.ReportType);
+                filterParams.NeedLocalFiltering = NeedLocalFiltering(reportForm.FilterGroupId.Value);
+                filterParams.RootFilterGroup = GetFilterTree(reportForm.FilterGroupId.Value);
+            }
+            var filterFields = GetCriterias(filterParams.RootFilterGroup).Select(crit => crit.Field).ToList();
+            var localFields = GetCriterias(filterParams.RootFilterGroup).Where(crit => crit.LocalFilter).Select(crit => crit.Field).ToList();
+
+            filterParams.FieldsForLocalFiltering = localFields.SelectMany(field => (field.ExtraNames ?? []).Prepend(field.Name))
+                .Where(name => !string.IsNullOrEmpty(name)).Distinct().ToArray();
+            // Fields whose values differ per DC (not OneDC) and do not come from the GC are read
+            // again from the other DCs.
+            filterParams.NonReplicatedFieldList = fields.Concat(localFields).Where(field => !field.OneDC && !field.UseGC)
+                .DistinctBy(field => field.Id).ToList();
+            filterParams.RequiresGC = groupFilter.RequiresGC || fields.Any(field => field.UseGC);
+            // Deleted objects are searched only when isDeleted is a field or a filter.
+            filterParams.IncludeDeletedObjects = fields.Concat(filterFields).Any(field => "isDeleted".Equals(field.Name, StringComparison.OrdinalIgnoreCase));
+            filterParams.LdapFilter = "(&" + (groupFilter.UseBaseFilter ? GetBaseFilter(reportForm.ReportType, filterParams.IncludeDeletedObjects) : "")
+                + groupFilter.LdapString + ")";
+            _log.LogDebug("GetFilterParams = " + filterParams.LdapFilter + "; NeedLocalFiltering = " + filterParams.NeedLocalFiltering);
+            return filterParams;
+        }
+
+        /// <summary>
+        /// A saved filter group with its criteria, their fields and the nested groups below them.
+        /// </summary>
+        public FilterGroup GetFilterTree(int filterGroupId)
+        {
+            var filterGroup = LoadGroup(filterGroupId);
+            foreach (FilterCriteria crit in filterGroup?.Criterias ?? [])
+            {
+                if (crit.SubFilterGroupId != null)
+                    crit.SubFilterGroup = GetFilterTree(crit.SubFilterGroupId.Value);
+            }
+            return filterGroup;
+        }
+
+        /// <summary>
+        /// Every field criteria of a filter tree, nested groups included; none for no tree.
+        /// </summary>
+        public static IEnumerable<FilterCriteria> GetCriterias(FilterGroup filterGroup)
+        {
+            foreach (FilterCriteria crit in filterGroup?.Criterias ?? [])
+            {
+                if (crit.SubFilterGroup != null)
+                    foreach (FilterCriteria subCrit in GetCriterias(crit.SubFilterGroup))
+                        yield return subCrit;
+                else if (crit.Field != null)
+                    yield return crit;
+            }
+        }
+
+        /// <summary>
+        /// Checks a record against the criteria the LDAP filter could not answer (LocalFilter).
+        /// The other criteria were applied by the search, so they count as met here.
+        /// </summary>
+        public bool DoLocalFilter(ReportRecord record, FilterGroup filterGroup)
+        {
+            if (filterGroup == null || filterGroup.Criterias.Count == 0)
+                return true;
+
+            var results = filterGroup.Criterias.Select(crit => crit.SubFilterGroup != null ? DoLocalFilter(record, crit.SubFilterGroup)
+                : crit.Field == null || !crit.LocalFilter || DoLocalCriteria(record, crit));
+            return filterGroup.Condition == FilterGroupCondition.AND ? results.All(x => x) : results.Any(x => x);
+        }
+
+        /// <summary>
+        /// One criteria against the value the field processor gave the record; memberships are
+        /// compared by DN with the lists the processors collected. Operations that do not apply to
+        /// the value leave the record in.
+        /// </summary>
+        private static bool DoLocalCriteria(ReportRecord record, FilterCriteria crit)
+        {
+            record.FieldItems.TryGetValue(crit.Field.Id, out object value);
+            string text = Convert.ToString(value) ?? "";
+            string critValue = crit.Value ?? "";
+            var op = crit.Operation;
+
+            IEnumerable<string> dnList = crit.Field.DataType switch
+            {
+                FieldDataTypes.MEMBER_INHERITED => record.InheritedMemberOf,
+                FieldDataTypes.MEMBER_ALL => (record.MemberOf ?? []).Concat(record.InheritedMemberOf ?? []),
+                FieldDataTypes.MEMBER_SECURITY => record.MemberOfSecurity,
+                FieldDataTypes.MEMBER_DISTRIBUTION => record.MemberOfDistribution,
+                FieldDataTypes.MEMBER_DOMAIN_LOCAL => record.MemberOfLocal,
+                FieldDataTypes.MEMBER_GLOBAL => record.MemberOfGlobal,
+                FieldDataTypes.MEMBER_UNIVERSAL => record.MemberOfUniversal,
+                FieldDataTypes.GROUP_MEMBERS => record.Members?.Keys,
+                FieldDataTypes.GROUP_MEMBERS_INHERITED => record.InheritedMembers?.Keys,
+                FieldDataTypes.GROUP_MEMBERS_ALL => (record.Members?.Keys ?? Enumerable.Empty<string>()).Concat(record.InheritedMembers?.Keys ?? Enumerable.Empty<string>()),
+                _ => null
+            };
+            if (dnList != null && (op == FilterOperations.Operations.Contains || op == FilterOperations.Operations.NotContains))
+                return dnList.Contains(critValue, StringComparer.OrdinalIgnoreCase) == (op == FilterOperations.Operations.Contains);
+
+            switch (op)
+            {
+                case FilterOperations.Operations.IsEmpty: return text.Length == 0;
+                case FilterOperations.Operations.NotEmpty: return text.Length > 0;
+                case FilterOperations.Operations.IsIncludedIn:
+                case FilterOperations.Operations.IsNotIncludedIn:
+                    bool included = File.ReadAllLines(critValue).Any(line => line.Trim(' ', '"').Equals(text, StringComparison.OrdinalIgnoreCase));
+                    return included == (op == FilterOperations.Operations.IsIncludedIn);
+                case FilterOperations.Operations.IsShorterThan: return text.Length < Convert.ToInt32(critValue);
+                case FilterOperations.Operations.IsLongerThan: return text.Length > Convert.ToInt32(critValue);
+            }
+
+            if (value is DateTime dateValue)
+            {
+                // The same bounds as the LDAP filter of the operation, in UTC.
+                DateTime date = dateValue.ToUniversalTime();
+                DateTime today = DateTime.Today.ToUniversalTime();
+                FilterOperations filterOperation = crit.FilterOperation;
+                switch (op)
+                {
+                    case FilterOperations.Operations.Equals:
+                    case FilterOperations.Operations.Is:
+                    case FilterOperations.Operations.NotEquals:
+                    case FilterOperations.Operations.IsNot:
+                        DateTime day = filterOperation.GetDate(critValue);
+                        return (date >= day && date < day.AddDays(1)) == (op == FilterOperations.Operations.Equals || op == FilterOperations.Operations.Is);
+                    case FilterOperations.Operations.Today:
+                    case FilterOperations.Operations.Yesterday:
+                    case FilterOperations.Operations.Tomorrow:
+                        return date >= filterOperation.GetDate("") && date < filterOperation.GetDate("").AddDays(1);
+                    case FilterOperations.Operations.PriorYear: return date <= filterOperation.GetDate("");
+                    case FilterOperations.Operations.BeyondYear: return date >= filterOperation.GetDate("");
+                    case FilterOperations.Operations.InLast: return date >= filterOperation.GetDate(critValue, true) && date < today.AddDays(1);
+                    case FilterOperations.Operations.InNext: return date >= today && date < filterOperation.GetDate(critValue, true);
+                    case FilterOperations.Operations.IsBeforeToday: return date <= today.AddDays(-1);
+                    case FilterOperations.Operations.Greater: return date >= filterOperation.GetDate(critValue);
+                    case FilterOperations.Operations.Less: return date <= filterOperation.GetDate(critValue);
+                    case FilterOperations.Operations.GreaterRelative: return date >= filterOperation.GetDate(critValue, false, true);
+                    case FilterOperations.Operations.LessRelative: return date <= filterOperation.GetDate(critValue, false, true);
+                    case FilterOperations.Operations.ThisMonth: return date >= filterOperation.GetDate(null) && date <= filterOperation.GetDate(null, false, false, true);
+                    case FilterOperations.Operations.Between:
+                    case FilterOperations.Operations.NotBetween:
+                        string[] values = critValue.Split(';');
+                        return (date >= filterOperation.GetDate(values[0]) && date <= filterOperation.GetDate(values[1])) == (op == FilterOperations.Operations.Between);
+                }
+            }
+
+            switch (op)
+            {
+                case FilterOperations.Operations.Equals:
+                case FilterOperations.Operations.Is: return text.Equals(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.NotEquals:
+                case FilterOperations.Operations.IsNot: return !text.Equals(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.Contains: return text.Contains(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.NotContains: return !text.Contains(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.StartsWith: return text.StartsWith(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.NotStartsWith: return !text.StartsWith(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.EndsWith: return text.EndsWith(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.NotEndsWith: return !text.EndsWith(critValue, StringComparison.OrdinalIgnoreCase);
+                case FilterOperations.Operations.Greater: return double.TryParse(text, out double greater) && greater >= Convert.ToDouble(critValue);
+                case FilterOperations.Operations.Less: return double.TryParse(text, out double less) && less <= Convert.ToDouble(critValue);
+            }
+            return true;
+        }
+
+        /// <summary>
         /// получение текста описания фильтрации из фильтра сохраненного в БД по его ID
         /// </summary>
         /// <param name="reportForm">форма отчета</param>
@@ -858,13 +1033,7 @@ namespace ADFastReporter.Core
         /// <returns></returns>
         private string GetTextGroupFilter(int filterGroupId)
         {
-            // This uses the read-only context, so building the description never touches the
-            // read-write context used for filter building.
-            var group = _readDB.FilterGroup
-            .AsNoTracking()
-            .Include(group => group.Criterias)
-            .ThenInclude(criteria => criteria.Field)
-            .FirstOrDefault(x => x.Id == filterGroupId);
+            var group = LoadGroup(filterGroupId);
 
             StringBuilder filterString = new StringBuilder();
             filterString.Append("(");
@@ -916,6 +1085,7 @@ namespace ADFastReporter.Core
             public string[] FieldsForLocalFiltering { get; set; } = Array.Empty<string>(); // список полей для локальной фильтрации
             public bool RequiresGC { get; set; } = false; // требуется ли обращение в GC для получения данных для фильтра 
             public bool IncludeDeletedObjects { get; set; } = false; // включает в выборку удаленные объекты
+            public FilterGroup RootFilterGroup { get; set; } // дерево фильтра формы (для локальной фильтрации)
         }
         /// <summary>
         /// Result for one filter group. Its flags spread from nested groups up to the root.

@@ -78,7 +78,12 @@ namespace ADFastReporter.Database
                 // leaves older rows unreadable; adding members is harmless.
                 entity.Property(e => e.NIS2Category).HasConversion<string>();
                 entity.Property(e => e.NIS2Severity).HasConversion<string>();
+                entity.Property(e => e.Errors).IsRequired(false);
             });
+
+            // Report.Errors (above) and UserSetting.Value stay optional as the shipped migrations
+            // made them; their generated properties would otherwise make them required.
+            modelBuilder.Entity<UserSetting>().Property(e => e.Value).IsRequired(false);
 
             //so we dont need to fill them every time we load the report
             modelBuilder.Entity<FilterCriteria>().Ignore(x => x.SaveValidationError);

@@ -1,4 +1,4 @@
-using ADFastReporter.Models.EmailHelper;
+using static ADFastReporter.Models.EmailHelper;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Extensions.Logging;
 using System;

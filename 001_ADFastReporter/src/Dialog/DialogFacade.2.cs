@@ -1,7 +1,7 @@
 namespace ADFastReporter.Dialog
 {
     using ADFastReporter.Models;
-    using ADFastReporter.Models.EmailHelper;
+    using static ADFastReporter.Models.EmailHelper;
     using System.Collections.Generic;
     using System.Windows;
 

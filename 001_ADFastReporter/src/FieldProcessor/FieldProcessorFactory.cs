@@ -23,6 +23,9 @@ public class FieldProcessorFactory
         // Keys are assigned with the indexer, so registering a data type twice silently keeps the
         // later processor instead of throwing.
         _processors[FieldDataTypes.STRING_TYPE] = new StringFieldProcessor();
+        // The NIS2 migration stores its plain text attributes (employeeType, extensionAttribute1,
+        // info) with DataType 0, which names no data type; they are read as strings.
+        _processors[(FieldDataTypes)0] = new StringFieldProcessor();
         // Canonical names need no conversion beyond the plain string handling, so they share the
         // string processor's behaviour.
         _processors[FieldDataTypes.CANONICAL_NAME] = new StringFieldProcessor();

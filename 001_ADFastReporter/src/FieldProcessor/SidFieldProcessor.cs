@@ -1,6 +1,5 @@
 using System;
 using System.DirectoryServices;
-using System.Security.Principal;
 using ADFastReporter.Core;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
@@ -17,9 +16,8 @@ public class SidFieldProcessor : IFieldProcessor
         byte[] bytes = (byte[])value.Properties[field.Name][0];
         try
         {
-            SecurityIdentifier sid = new SecurityIdentifier(bytes, 0);
-
-            return sid.ToString();
+            // S-revision-authority-subauthorities, as SecurityIdentifier (Windows only) writes it.
+            return $"S-{bytes[0]}-{bytes[7]}" + string.Concat(Enumerable.Range(0, bytes[1]).Select(i => "-" + BitConverter.ToUInt32(bytes, 8 + 4 * i)));
         }
         catch (Exception)
         {

@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using ADFastReporter.Core;
-using ADFastReporter.Resources;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Syncfusion.UI.Xaml.Grid;
 
 namespace ADFastReporter.Models
 {

@@ -2,7 +2,6 @@ using NLog;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ADFastReporter.Database;
-using ADFastReporter.DataCommons;
 using ADFastReporter.Dialog;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
@@ -1056,7 +1055,7 @@ namespace ADFastReporter.ViewModels
                     // The file name is fixed; the user chooses only the folder.
                     string connectionString = $"Data Source={Path.Combine(DatabaseLocation, "adfastreporter.db")}";
 
-                    var json = System.Text.Json.JsonSerializer.Serialize(new { ConnectionStrings = new { DefaultConnection = connectionString } });
+                    var json = System.Text.Json.JsonSerializer.Serialize(new { ConnectionStrings = new { SqliteConnection = connectionString } });
 
                     // This replaces the whole userSettings.json with just the connection string.
                     // The existing database file is not moved or copied, and the new location

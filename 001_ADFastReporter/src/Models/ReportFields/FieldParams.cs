@@ -51,5 +51,11 @@ namespace ADFastReporter.Models.ReportFields
         /// </summary>
         public DomainSettings DomainSettings { get; }
         public Forest currentForest;
+
+        /// <summary>
+        /// The record and directory entry being filled, for the static field readers.
+        /// </summary>
+        public ReportRecord record;
+        public DirectoryEntry directoryEntry;
     }
 }

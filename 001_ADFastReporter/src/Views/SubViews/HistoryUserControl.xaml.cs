@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Syncfusion.UI.Xaml.TreeView;
-using Syncfusion.UI.Xaml.CellGrid.Helpers;
 using Syncfusion.UI.Xaml.Grid;
 using CommunityToolkit.Mvvm.Input;
 

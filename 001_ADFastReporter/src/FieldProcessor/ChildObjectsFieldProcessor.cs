@@ -1,0 +1,16 @@
+using ADFastReporter.Models;
+using ADFastReporter.Models.ReportFields;
+using System.DirectoryServices;
+
+namespace ADFastReporter.FieldProcessor
+{
+    public class ChildObjectsFieldProcessor : IFieldProcessor
+    {
+        public object GetValue(BaseReportField field, SearchResult value, FieldParams fieldParams, DirectoryEntry directoryEntry, ReportRecord record)
+        {
+            // The static reader takes the record from the shared parameters.
+            fieldParams.record = record;
+            return ChildObjectsReportField.GetValue(field, value, fieldParams);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using ADFastReporter.Models;
+using ADFastReporter.Models.ReportFields;
+using System.DirectoryServices;
+
+namespace ADFastReporter.FieldProcessor
+{
+    public class DateFieldProcessor : IFieldProcessor
+    {
+        public object GetValue(BaseReportField field, SearchResult value, FieldParams fieldParams, DirectoryEntry directoryEntry, ReportRecord record)
+        {
+            return DateReportField.GetValue(field, value);
+        }
+    }
+}
