@@ -1395,7 +1395,8 @@ namespace ADFastReporter
             else
             {
                 searchInProgress = false;
-                MessageBox.Show("No AD connection set.\nUse connection manager to create new default connection.", "No connection", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                // Reported on the UI thread, which also turns the search button back on.
+                SearchFinished("No AD connection set.\nUse connection manager to create new default connection.", null, (FindDNParams)param);
             }
         }
 

@@ -33,7 +33,7 @@ public class Generator
     private bool cancelReport;
 
     /// <summary>
-    /// Set for runs that are not reports of their own (the charts): no Report row is saved.
+    /// Set for runs whose report is not to be saved (the charts, a task without SaveInDB): no Report row is saved.
     /// </summary>
     public bool NoReportLog { get; set; }
 

@@ -133,12 +133,10 @@ namespace ADFastReporterCmd
 
             _log.LogInformation("Task '" + task.Name + "': report '" + reportForm.Name + "' on '" + connection.Name + "'.");
             _generator.ProgressChanged += (sender, e) => _log.LogDebug(e.Type + " - " + e.Progress);
+            // A task that is not to be saved in the database runs without a Report row.
+            _generator.NoReportLog = !task.SaveInDB;
             Generator.ReportDoneArgs done = _generator.Generate(connection, reportForm, fields);
             _log.LogInformation("Done. Found: " + done.Results.Count + " records.");
-            // The Generator saves the report unless the user settings say NoReportLog; a task that
-            // is not to be saved drops that row.
-            if (!task.SaveInDB && done.GeneratedReportId != 0)
-                _db.GeneratedReports.Remove(_db.GeneratedReports.Find(done.GeneratedReportId));
 
             string description = "Task '" + task.Name + "' generated report '" + reportForm.Name + "'";
             if (!string.IsNullOrEmpty(done.Errors))
