@@ -2,8 +2,10 @@
 // SfDataGrid is a read-only WPF DataGrid with Syncfusion's sorting switch, column sizer, search helper
 // (find next/previous moves to the matching cell; filtering hides the rows without a match) and the
 // column types the report view builds, bound through MappingName. AllowFiltering is accepted; there is
-// no per-column filter menu.
+// no per-column filter menu. Like Syncfusion's, SelectedItems can be bound to a collection that the
+// grid keeps equal to its selected rows.
 using System;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -60,9 +62,26 @@ namespace Syncfusion.UI.Xaml.Grid
 
         public SearchHelper SearchHelper { get; }
 
+        public static readonly System.Windows.DependencyProperty SelectedItemsProperty = System.Windows.DependencyProperty.Register(
+            nameof(SelectedItems), typeof(ObservableCollection<object>), typeof(SfDataGrid));
+
+        public new ObservableCollection<object> SelectedItems
+        {
+            get => (ObservableCollection<object>)GetValue(SelectedItemsProperty);
+            set => SetValue(SelectedItemsProperty, value);
+        }
+
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
+            if (SelectedItems != null)
+            {
+                SelectedItems.Clear();
+                foreach (object item in base.SelectedItems)
+                {
+                    SelectedItems.Add(item);
+                }
+            }
             SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs());
         }
     }

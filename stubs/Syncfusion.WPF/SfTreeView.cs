@@ -1,6 +1,7 @@
 // A stand-in for the paid Syncfusion controls, written from the project's calls:
 // SfTreeView is a WPF TreeView whose context menu opens on items only, after ItemContextMenuOpening
-// has told the handler which node (its level and its item) the menu is for.
+// has told the handler which node (its level and its item) the menu is for. Like Syncfusion's, its
+// SelectedItem can be bound; it follows the item the user selects.
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -28,6 +29,21 @@ namespace Syncfusion.UI.Xaml.TreeView
     public class SfTreeView : System.Windows.Controls.TreeView
     {
         public event System.EventHandler<ItemContextMenuOpeningEventArgs> ItemContextMenuOpening;
+
+        public static new readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
+            nameof(SelectedItem), typeof(object), typeof(SfTreeView), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public new object SelectedItem
+        {
+            get => GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        protected override void OnSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e)
+        {
+            base.OnSelectedItemChanged(e);
+            SetCurrentValue(SelectedItemProperty, e.NewValue);
+        }
 
         protected override void OnContextMenuOpening(ContextMenuEventArgs e)
         {

@@ -1,5 +1,6 @@
 // A stand-in for the paid Syncfusion controls, written from the project's calls:
-// TreeViewAdv is a WPF TreeView raising LoadOnDemand when an item is expanded; TabControlExt is a
+// TreeViewAdv is a WPF TreeView raising LoadOnDemand when an item is expanded, with a bindable
+// SelectedTreeItem that follows the item the user selects; TabControlExt is a
 // WPF TabControl raising SelectedItemChangedEvent when its selection changes.
 using System;
 using System.Windows;
@@ -20,6 +21,21 @@ namespace Syncfusion.Windows.Tools.Controls
     public class TreeViewAdv : TreeView
     {
         public event EventHandler<LoadonDemandEventArgs> LoadOnDemand;
+
+        public static readonly DependencyProperty SelectedTreeItemProperty = DependencyProperty.Register(
+            nameof(SelectedTreeItem), typeof(object), typeof(TreeViewAdv), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public object SelectedTreeItem
+        {
+            get => GetValue(SelectedTreeItemProperty);
+            set => SetValue(SelectedTreeItemProperty, value);
+        }
+
+        protected override void OnSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e)
+        {
+            base.OnSelectedItemChanged(e);
+            SetCurrentValue(SelectedTreeItemProperty, e.NewValue);
+        }
 
         public TreeViewAdv()
         {

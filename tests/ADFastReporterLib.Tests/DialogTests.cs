@@ -112,17 +112,17 @@ namespace ADFastReporterLib.Tests
                 }
                 Assert.Equal("Alice Smith", data.Rows[0]["1180"]);
 
-                foreach (string format in new[] { "CSV", "EXCEL", "HTML" })
+                foreach (string[] format in new[] { new[] { "CSV", "csv" }, new[] { "EXCEL", "xlsx" }, new[] { "HTML", "html" } })
                 {
-                    string file = Path.Combine(folder, "run." + format);
+                    string file = Path.Combine(folder, "run." + format[1]);
                     using (ReportExportForm export = new ReportExportForm())
                     {
-                        export.Setup(format, logId, file, users.FieldsList);
+                        export.Setup(format[0], logId, file, users.FieldsList);
                         Assert.Equal(DialogResult.OK, Show(export));
                     }
-                    Assert.True(new FileInfo(file).Length > 0, format);
+                    Assert.True(new FileInfo(file).Length > 0, format[0]);
                 }
-                Assert.Contains("Alice Smith", File.ReadAllText(Path.Combine(folder, "run.HTML")));
+                Assert.Contains("Alice Smith", File.ReadAllText(Path.Combine(folder, "run.html")));
 
                 string table = Path.Combine(folder, "table.csv");
                 using (ReportExportForm export = new ReportExportForm())

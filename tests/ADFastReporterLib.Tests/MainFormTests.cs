@@ -68,8 +68,8 @@ namespace ADFastReporterLib.Tests
         {
             string name = "Saved in the manager " + Guid.NewGuid().ToString("N");
             bool newClicked = false, saved = false;
-            // Drives the modal dialogs: New in the connection manager, fill in and save the
-            // connection form, then close the manager.
+            // Drives the modal dialogs as a user would: New in the connection manager, fill in and
+            // save the connection form, then close the manager.
             Timer timer = new Timer { Interval = 200 };
             timer.Tick += (sender, e) =>
             {
@@ -86,7 +86,9 @@ namespace ADFastReporterLib.Tests
                 else if (manager != null && !newClicked)
                 {
                     newClicked = true;
-                    Field<Button>(manager, "newConnButton").PerformClick();
+                    // Mono fires no tick while a tick handler runs, so the modal connection form
+                    // is opened after this handler returns.
+                    manager.BeginInvoke((Action)Field<Button>(manager, "newConnButton").PerformClick);
                 }
                 else if (manager != null && connectionForm == null)
                 {
