@@ -73,6 +73,12 @@ namespace ADFastReporter
 
         private void MainForm_Shown(object sender, EventArgs e)
         {
+            // Mono raises Shown even when Program closed the window in Load because Exit was set;
+            // there is nothing loaded to show then.
+            if (Exit)
+            {
+                return;
+            }
             try
             {
                 // The connection manager opens on its own only when no connection exists at first

@@ -16,7 +16,7 @@ namespace ADFastReporterLib.Tests
     {
         private static T Field<T>(object form, string name)
         {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            return (T)form.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         [Fact]
@@ -75,7 +75,7 @@ namespace ADFastReporterLib.Tests
             {
                 ConnectionForm connectionForm = Application.OpenForms.OfType<ConnectionForm>().FirstOrDefault();
                 ConnectionManagerForm manager = Application.OpenForms.OfType<ConnectionManagerForm>().FirstOrDefault();
-                if (connectionForm != null && !saved)
+                if (connectionForm != null && connectionForm.Visible && !saved)
                 {
                     saved = true;
                     Field<TextBox>(connectionForm, "nameTextBox").Text = name;
@@ -83,7 +83,7 @@ namespace ADFastReporterLib.Tests
                     Field<TextBox>(connectionForm, "serverTextBox").Text = "127.0.0.1";
                     Field<Button>(connectionForm, "saveButton").PerformClick();
                 }
-                else if (manager != null && !newClicked)
+                else if (manager != null && manager.Visible && !newClicked)
                 {
                     newClicked = true;
                     // Mono fires no tick while a tick handler runs, so the modal connection form

@@ -122,7 +122,7 @@ public partial class ConnectionDialogViewModel : DialogViewModelBase
 
         if (EditorConnection.SavePass)
         {
-            var nc = new NetworkCredential(EditorConnection.Name, passwordBox.Password, EditorConnection.Server);
+            var nc = new NetworkCredential(EditorConnection.Username, passwordBox.Password, EditorConnection.Server);
             CredentialManager.SaveCredentials("ADFastReporterConnection:" + EditorConnection.Id, nc);
         }
 
@@ -281,7 +281,9 @@ public partial class ConnectionDialogViewModel : DialogViewModelBase
                         Username = cn.Username,
                         SavePass = false,
                         UseCurrentUser = cn.UseCurrentUser,
-                        UseAsDefault = cn.UseAsDefault
+                        UseAsDefault = cn.UseAsDefault,
+                        Container = cn.Container,
+                        SearchLevel = cn.SearchLevel
                     };
                     foreach (var item in cn.DomainControllers)
                     {

@@ -46,9 +46,9 @@ namespace ADFastReporter.Dialog
             else
                 DisplayReportFields = new ObservableCollection<BaseReportField>();
 
-            // Ids are parsed in list order, so the displayed list keeps the saved order; an empty
-            // or non-numeric entry makes Convert.ToInt32 throw.
-            var displayAttributesIds = displayAttributes.Split(',');
+            // Ids are parsed in list order, so the displayed list keeps the saved order; empty
+            // entries (a new form has none) are skipped, a non-numeric entry makes Convert.ToInt32 throw.
+            var displayAttributesIds = (displayAttributes ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
 
             foreach (var fieldId in displayAttributesIds)
             {

@@ -38,6 +38,7 @@ namespace ADFastReporter.Dialog
             (win.DataContext as YesNoQuestionDialogViewModel).Message = question;
             (win.DataContext as YesNoQuestionDialogViewModel).ShowNegative = Visibility.Visible;
             (win.DataContext as YesNoQuestionDialogViewModel).PositiveLabel = "Yes";
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             // ShowDialog blocks until the window closes, so every read of the view model below
             // sees the user's final state.
             win.ShowDialog();
@@ -70,6 +71,7 @@ namespace ADFastReporter.Dialog
             _log.LogDebug("ShowEditConnectionDialog.win.DataContext.UseSelectedDC(win.passwordBox)");
             (win.DataContext as ConnectionDialogViewModel).UseSelectedDC(win.passwordBox);
             _log.LogDebug("ShowEditConnectionDialog.win.ShowDialog()");
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             // UseSelectedDC receives the password box itself, so it must run after the box is
             // filled and before the dialog opens.
             win.ShowDialog();
@@ -95,6 +97,7 @@ namespace ADFastReporter.Dialog
             (win.DataContext as SelectContainerDialogViewModel).MoveToOU = onlyOneLocation;
             (win.DataContext as SelectContainerDialogViewModel).CurrentConnection = connection;
             (win.DataContext as SelectContainerDialogViewModel).Setup();
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             // Setup runs after MoveToOU and CurrentConnection are assigned, so it can read both.
             win.ShowDialog();
             return new SelectContainerDialogResult()
@@ -118,6 +121,7 @@ namespace ADFastReporter.Dialog
             }
             (win.DataContext as ADObjectSelectDialogViewModel).DialogTitle = "Select one object";
             (win.DataContext as ADObjectSelectDialogViewModel).ADObjectList = new ObservableCollection<ADObjectItem>(list);
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             // The list is copied into a new collection, so changes the dialog makes to its list
             // never reach the caller's list.
             win.ShowDialog();
@@ -145,6 +149,7 @@ namespace ADFastReporter.Dialog
             // same view model are cleared.
             dialogContext.CleanUpData();
             dialogContext.DialogTitle = "New field";
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             // The type starts as users and the bit is cleared if users is unchecked, then each
             // checked type is ORed in; users plus groups gives USERS_TYPE_ID | GROUPS_TYPE_ID.
@@ -205,6 +210,7 @@ namespace ADFastReporter.Dialog
 
             (win.DataContext as TaskDialogViewModel).DialogTitle = "Task";
             (win.DataContext as TaskDialogViewModel).Setup(taskId);
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new DialogResultBase()
             {
@@ -226,6 +232,7 @@ namespace ADFastReporter.Dialog
 
             (win.DataContext as CustomizeFieldsDialogViewModel).DialogTitle = title;
             (win.DataContext as CustomizeFieldsDialogViewModel).Setup(reportType, displayFields);
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new CustomizeFieldsDialogResult()
             {
@@ -248,6 +255,7 @@ namespace ADFastReporter.Dialog
 
             (win.DataContext as CustomizeEmailDialogViewModel).DialogTitle = title;
             (win.DataContext as CustomizeEmailDialogViewModel).Setup(to, cc, subject, body);
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new CustomizeEmailDialogResult()
             {
@@ -277,6 +285,7 @@ namespace ADFastReporter.Dialog
             (win.DataContext as CredentialsDialogViewModel).DialogTitle = "User Credentials";
             (win.DataContext as CredentialsDialogViewModel).Username = username;
 
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new CredentialDialogResultData()
             {
@@ -305,6 +314,7 @@ namespace ADFastReporter.Dialog
 
             (win.DataContext as CustomizeEmailDialogViewModel).DialogTitle = title;
             (win.DataContext as CustomizeEmailDialogViewModel).Setup(emailSettings);
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new CustomizeEmailDialogResult()
             {
@@ -328,6 +338,7 @@ namespace ADFastReporter.Dialog
                 win.Owner = Application.Current.MainWindow;
             }
             (win.DataContext as RegisterLicenseDialogViewModel).DialogTitle = "License";
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new DialogResultBase()
             {
@@ -348,6 +359,7 @@ namespace ADFastReporter.Dialog
             }
             (win.DataContext as UpdateDialogViewModel).DialogTitle = "Update";
             (win.DataContext as UpdateDialogViewModel).VersionInfo = versionInfo;
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new DialogResultBase()
             {
@@ -368,6 +380,7 @@ namespace ADFastReporter.Dialog
             }
             (win.DataContext as EditReportNameDialogViewModel).DialogTitle = "Edit name";
             (win.DataContext as EditReportNameDialogViewModel).Setup(reportFormId);
+            (win.DataContext as DialogViewModelBase).UserDialogResult = DialogResult.Undefined;
             win.ShowDialog();
             return new DialogResultBase()
             {

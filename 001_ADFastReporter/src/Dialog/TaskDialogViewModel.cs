@@ -154,8 +154,10 @@ public partial class TaskDialogViewModel : DialogViewModelBase
         {
             //new instance
             EditorTaskDefinition = new TaskDefinition();
-            EditorTaskDefinition.ConnectionId = ConnectionList.Where(x => x.UseAsDefault).FirstOrDefault().Id;
+            EditorTaskDefinition.ConnectionId = ConnectionList.Where(x => x.UseAsDefault).FirstOrDefault()?.Id ?? 0;
             SelectedReportType = ReportTypes.USERS_TYPE_ID;
+            // The type may already be USERS from the last use of this dialog, so the form is set here too.
+            EditorTaskDefinition.ReportForm = ReportFormList.FirstOrDefault();
             EditorTaskDefinition.RunAsUsername = Environment.UserName;
             EditorTaskDefinition.Name = "AD FS Scheduled Task " + (_db.Tasks.Count() + 1);
         }
@@ -172,10 +174,10 @@ public partial class TaskDialogViewModel : DialogViewModelBase
     {
         if(EditorTaskDefinition != null && EditorTaskDefinition.ReportForm != null)
         {
-            CustomizeFieldsDialogResult result = _dialog.ShowCustomizeFieldsDialog((Window)owner, "Customize visible report fields", EditorTaskDefinition.ReportForm.ReportType, EditorTaskDefinition.ReportForm.DisplayAttributes);
+            CustomizeFieldsDialogResult result = _dialog.ShowCustomizeFieldsDialog((Window)owner, "Customize visible report fields", EditorTaskDefinition.ReportForm.ReportType, EditorTaskDefinition.DisplayAttributes);
             if (result.DialogResult == DialogResult.Save)
             {
-                EditorTaskDefinition.ReportForm.DisplayAttributes = result.NewDisplayFields;
+                EditorTaskDefinition.DisplayAttributes = result.NewDisplayFields;
             }
         }
     }

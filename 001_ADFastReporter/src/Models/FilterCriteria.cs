@@ -26,6 +26,7 @@ namespace ADFastReporter.Models
         private int? fieldId;
 
         [ObservableProperty]
+        [NotifyPropertyChangedFor(nameof(OperationList))]
         [property: ForeignKey(nameof(FieldId))]
         private BaseReportField field;
 
@@ -50,6 +51,19 @@ namespace ADFastReporter.Models
 
         [NotMapped]
         public FilterOperations FilterOperation => new FilterOperations(Operation);
+
+        /// <summary>
+        /// The operations the field's data type offers; none before a field is chosen.
+        /// </summary>
+        [NotMapped]
+        public List<FilterOperations> OperationList => Field == null ? new() : FilterOperations.GetOperations((int)Field.DataType);
+
+        /// <summary>
+        /// The editor of the value that the program's filter editor shows; not stored.
+        /// </summary>
+        [ObservableProperty]
+        [property: NotMapped]
+        private object valueEditor;
 
         /// <summary>
         /// True when the criteria cannot be (fully) answered by the LDAP filter and each record

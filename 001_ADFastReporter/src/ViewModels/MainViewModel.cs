@@ -885,6 +885,7 @@ namespace ADFastReporter.ViewModels
                     historyVM.OnReportGenerated += CategoryVM_OnReportGenerated;
                     historyVM.ProVersionOnly += OnProVersionOnly;
                     ViewModelList.Add(historyVM);
+                    SwitchActiveActionsAsync(HistoryViewModelId);
                 }
             }
         }
@@ -969,6 +970,7 @@ namespace ADFastReporter.ViewModels
             LastUsedViewModelId = ActiveVM.ViewModelId;
             ViewModelList.Add(reportFormVM);
             CreateNewTabButton(reportFormViewModelId, ReportFields.ReportTypes.USERS_TYPE_ID, false, "New report form", true);
+            SwitchActiveActionsAsync(reportFormVM.ViewModelId);
         }
         [RelayCommand]
         private void CloseTab(int id)
@@ -1006,6 +1008,7 @@ namespace ADFastReporter.ViewModels
             ViewModelList.Add(reportCategoryVM);
             LastUsedViewModelId = ActiveVM.ViewModelId;
             CreateNewTabButton(reportCategoryViewModelId, reportType);
+            SwitchActiveActionsAsync(reportCategoryVM.ViewModelId);
             if (closeVMId > -1)
             {
                 CloseTab(closeVMId);
@@ -1021,7 +1024,7 @@ namespace ADFastReporter.ViewModels
             OnProVersionOnly(null, ee);
             if (ee.CanContinue)
             {
-                InitNewReportForm(ReportFields.ReportTypes.USERS_TYPE_ID, e.Id, e.EditMode, e.DuplicateReportForm);
+                InitNewReportForm(e.ReportType, e.Id, e.EditMode, e.DuplicateReportForm);
             }
         }
 
@@ -1045,6 +1048,7 @@ namespace ADFastReporter.ViewModels
             LastUsedViewModelId = ActiveVM.ViewModelId;
             ViewModelList.Add(reportViewVM);
             CreateNewTabButton(reportViewViewModelId, e.ReportType, true, e.ReportName);
+            SwitchActiveActionsAsync(reportViewVM.ViewModelId);
         }
         [RelayCommand]
         private async void SwitchActiveActionsAsync(int id)

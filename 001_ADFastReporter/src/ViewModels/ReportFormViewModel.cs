@@ -1,18 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Controls;
 
+using ADFastReporter.Core;
 using ADFastReporter.Database;
 using ADFastReporter.Dialog;
+using ADFastReporter.FilterValueControls;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
+using ADFastReporterLib;
 
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
 namespace ADFastReporter.ViewModels
@@ -81,6 +86,7 @@ namespace ADFastReporter.ViewModels
         /// </summary>
         private void InsertRelativeToSelection(FilterGroup targetGroup, FilterCriteria newItem, object previousSelection)
         {
+            SetupValueEditor(newItem);
             // previousSelection is the selection from before the command changed it. A new
             // criteria is placed next to it only when it is a direct child of targetGroup, checked
             // by instance and not by value.
@@ -204,6 +210,7 @@ namespace ADFastReporter.ViewModels
                             }
                         } //foreach
                     }
+                    rGroup.Criterias.ToList().ForEach(SetupValueEditor);
                 } //if (rForm.RootFilterGroup != null)
                 // This is reached only when the source form had no root group. In that case a
                 // default tree with one empty criteria is built.
@@ -368,15 +375,15 @@ namespace ADFastReporter.ViewModels
             if (SelectedFilterTreeItem != null)
             {
                 FilterCriteria selectedFilterGroup = SelectedFilterTreeItem as FilterCriteria;
-                // Groups are only added inside a criteria that already has a sub group. The new
-                // group starts as AND with one empty criteria, so it never shows up empty in the
-                // tree.
-                if (selectedFilterGroup != null && selectedFilterGroup.SubFilterGroup != null)
+                // Groups are added inside a selected group, or inside the sub group of a selected
+                // criteria. The new group starts as AND with one empty criteria, so it never shows
+                // up empty in the tree.
+                FilterGroup targetGroup = selectedFilterGroup?.SubFilterGroup ?? SelectedFilterTreeItem as FilterGroup;
+                if (targetGroup != null)
                 {
-                    FilterCriteria currentCriterias = selectedFilterGroup;
                     FilterCriteria newFilter = new()
                     {
-                        ParentFilterGroup = currentCriterias.SubFilterGroup
+                        ParentFilterGroup = targetGroup
                     };
                     newFilter.SubFilterGroup = new FilterGroup()
                     {
@@ -384,7 +391,7 @@ namespace ADFastReporter.ViewModels
                         Condition = FilterGroupCondition.AND,
                         Criterias = [new FilterCriteria()]
                     };
-                    InsertRelativeToSelection(currentCriterias.SubFilterGroup, newFilter, previousSelection);
+                    InsertRelativeToSelection(targetGroup, newFilter, previousSelection);
                     SelectedFilterTreeItem = newFilter;
                 }
             }
@@ -419,6 +426,159 @@ namespace ADFastReporter.ViewModels
                 FilterGroup rootFilterGroup = GetGroupCriterias(NewReportForm.RootFilterGroup.Id);
                 RootFilterGroup = [rootFilterGroup];
             }
+            RootFilterGroup[0].Criterias.ToList().ForEach(SetupValueEditor);
+        }
+
+        /// <summary>
+        /// Gives a criteria, or each criteria of the group it holds, the editor of its value, and a
+        /// new one whenever its field or operation changes.
+        /// </summary>
+        private void SetupValueEditor(FilterCriteria criteria)
+        {
+            if (criteria.SubFilterGroup != null)
+            {
+                criteria.SubFilterGroup.Criterias.ToList().ForEach(SetupValueEditor);
+                return;
+            }
+            criteria.PropertyChanged -= Criteria_PropertyChanged;
+            criteria.PropertyChanged += Criteria_PropertyChanged;
+            criteria.ValueEditor = CreateValueEditor(criteria, true);
+        }
+
+        private void Criteria_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            FilterCriteria criteria = (FilterCriteria)sender;
+            // A new field keeps the operation only when its type offers it, otherwise it gets the
+            // type's first one, which also brings a new editor.
+            if (e.PropertyName == nameof(FilterCriteria.Field) && criteria.OperationList.Count > 0 && !criteria.OperationList.Contains(criteria.FilterOperation))
+            {
+                criteria.Operation = criteria.OperationList[0].OperatorType;
+            }
+            else if (e.PropertyName is nameof(FilterCriteria.Field) or nameof(FilterCriteria.Operation))
+            {
+                criteria.ValueEditor = CreateValueEditor(criteria);
+            }
+        }
+
+        /// <summary>
+        /// The editor for the criteria's field type and operation, filled from the stored value.
+        /// Each change is written back into Value in the form FilterUtils reads: dates as short
+        /// dates ("from;to" for between), day counts ("30", or "30;BEFORE"/"30;AFTER" relative),
+        /// combos by code, or by their text for true/false, dial-in and Exchange object types.
+        /// Operations that take no value get no editor and an empty value. keepValue leaves a stored
+        /// value as it is until the editor changes.
+        /// </summary>
+        private object CreateValueEditor(FilterCriteria criteria, bool keepValue = false)
+        {
+            if (criteria.Field == null || criteria.Operation is FilterOperations.Operations.IsEmpty or FilterOperations.Operations.NotEmpty
+                or FilterOperations.Operations.Today or FilterOperations.Operations.IsBeforeToday or FilterOperations.Operations.Yesterday
+                or FilterOperations.Operations.Tomorrow or FilterOperations.Operations.PriorYear or FilterOperations.Operations.BeyondYear
+                or FilterOperations.Operations.ThisMonth)
+            {
+                if (criteria.Field != null && !keepValue)
+                {
+                    criteria.Value = null;
+                }
+                return null;
+            }
+            FieldDataTypes dataType = criteria.Field.DataType;
+            string[] parts = (criteria.Value ?? "").Split(';');
+            Connection connection = App.ServiceProvider.GetRequiredService<MainViewModel>().SelectedConnection;
+            ObservableObject editor;
+            Func<string> getValue;
+            if (FieldUtils.UseDateControls(dataType))
+            {
+                var date = App.ServiceProvider.GetRequiredService<DateActionParamViewModel>();
+                date.Mode = criteria.Operation switch
+                {
+                    FilterOperations.Operations.InLast or FilterOperations.Operations.InNext => DateActionParamViewModel.DateParamMode.DayCount,
+                    FilterOperations.Operations.GreaterRelative or FilterOperations.Operations.LessRelative => DateActionParamViewModel.DateParamMode.DayCountRelative,
+                    FilterOperations.Operations.Between or FilterOperations.Operations.NotBetween => DateActionParamViewModel.DateParamMode.DateBetween,
+                    _ => DateActionParamViewModel.DateParamMode.Date
+                };
+                if (int.TryParse(parts[0], out int days))
+                {
+                    date.DayCount = days;
+                }
+                else if (DateTime.TryParse(parts[0], out DateTime date1))
+                {
+                    date.ParamValue = date1;
+                }
+                if (parts.Length == 2 && DateTime.TryParse(parts[1], out DateTime date2))
+                {
+                    date.ParamValue2 = date2;
+                }
+                date.SelectedRelativeModeIndex = parts.Length == 2 && parts[1] == "AFTER" ? 1 : 0;
+                editor = date;
+                getValue = () => date.Mode switch
+                {
+                    DateActionParamViewModel.DateParamMode.DayCount => date.DayCount.ToString(),
+                    DateActionParamViewModel.DateParamMode.DayCountRelative => date.DayCount + (date.SelectedRelativeModeIndex == 0 ? ";BEFORE" : ";AFTER"),
+                    DateActionParamViewModel.DateParamMode.DateBetween => date.ParamValue.ToShortDateString() + ";" + date.ParamValue2.ToShortDateString(),
+                    _ => date.ParamValue.ToShortDateString()
+                };
+            }
+            else if (FieldUtils.UseContainerControls(dataType))
+            {
+                var container = App.ServiceProvider.GetRequiredService<ContainerActionParamViewModel>();
+                container.Connection = connection;
+                container.ParamValue = criteria.Value;
+                editor = container;
+                getValue = () => container.ParamValue;
+            }
+            else if (FieldUtils.UseADOControls(dataType))
+            {
+                var dn = App.ServiceProvider.GetRequiredService<DNActionParamViewModel>();
+                dn.Connection = connection;
+                dn.ObjectDN = criteria.Value;
+                editor = dn;
+                getValue = () => dn.ObjectDN;
+            }
+            else
+            {
+                ComboBoxActionParamViewModel.ComboBoxMode? mode = FieldUtils.UseTextBoxControls(dataType) ? null
+                    : FieldUtils.UseBoolCB(dataType) || (dataType >= FieldDataTypes.SCRIPT && dataType <= FieldDataTypes.TRUSTED_TO_AUTHENTICATE_FOR_DELEGATION) ? ComboBoxActionParamViewModel.ComboBoxMode.Bool
+                    : dataType switch
+                    {
+                        FieldDataTypes.SAMACC_TYPE => ComboBoxActionParamViewModel.ComboBoxMode.AccType,
+                        FieldDataTypes.GROUP_TYPE => ComboBoxActionParamViewModel.ComboBoxMode.GroupType,
+                        FieldDataTypes.GROUP_SCOPE => ComboBoxActionParamViewModel.ComboBoxMode.GroupScope,
+                        FieldDataTypes.GPOSTATE_TYPE => ComboBoxActionParamViewModel.ComboBoxMode.GPOState,
+                        FieldDataTypes.SYSFLAG_TYPE => ComboBoxActionParamViewModel.ComboBoxMode.SysFlags,
+                        FieldDataTypes.DIAL_IN => ComboBoxActionParamViewModel.ComboBoxMode.DialIn,
+                        FieldDataTypes.EXCH_OBJECT_TYPE => ComboBoxActionParamViewModel.ComboBoxMode.ExchObjectType,
+                        _ => null
+                    };
+                if (mode != null)
+                {
+                    var combo = App.ServiceProvider.GetRequiredService<ComboBoxActionParamViewModel>();
+                    combo.Mode = mode;
+                    bool byText = mode is ComboBoxActionParamViewModel.ComboBoxMode.Bool or ComboBoxActionParamViewModel.ComboBoxMode.DialIn or ComboBoxActionParamViewModel.ComboBoxMode.ExchObjectType;
+                    foreach (var item in combo.ValueList.Where(x => (byText ? x.Value : x.Key.ToString()).Equals(criteria.Value, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        combo.ParamKey = item.Key;
+                    }
+                    foreach (var item in combo.ValueListLong.Where(x => x.Key.ToString() == criteria.Value))
+                    {
+                        combo.ParamKeyLong = item.Key;
+                    }
+                    editor = combo;
+                    getValue = () => mode == ComboBoxActionParamViewModel.ComboBoxMode.SysFlags ? combo.ParamKeyLong.ToString() : byText ? combo.ValueList[combo.ParamKey] : combo.ParamKey.ToString();
+                }
+                else
+                {
+                    var text = App.ServiceProvider.GetRequiredService<StringActionParamViewModel>();
+                    text.ParamValue = criteria.Value;
+                    editor = text;
+                    getValue = () => text.ParamValue;
+                }
+            }
+            editor.PropertyChanged += (sender, e) => criteria.Value = getValue();
+            if (!keepValue || string.IsNullOrEmpty(criteria.Value))
+            {
+                criteria.Value = getValue();
+            }
+            return editor;
         }
 
 
