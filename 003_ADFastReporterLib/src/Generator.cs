@@ -2094,11 +2094,6 @@ namespace ADFastReporterLib
     }
     #endregion
 
-    #region String -> List check
-    /// <summary>
-    /// This is a case-insensitive membership test. It returns false on an empty list and throws on
-    /// a null list.
-    /// </summary>
     /// <summary>
     /// Kept apart so that Generate compiles where DirectorySearcher has no Tombstone (Mono).
     /// </summary>
@@ -2107,6 +2102,11 @@ namespace ADFastReporterLib
       searcher.Tombstone = true;
     }
 
+    #region String -> List check
+    /// <summary>
+    /// This is a case-insensitive membership test. It returns false on an empty list and throws on
+    /// a null list.
+    /// </summary>
     public static bool ListContainsString(List<string> List, string Str)
     {
       foreach (string CurrentRecord in List)
