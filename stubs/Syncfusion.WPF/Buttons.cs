@@ -111,7 +111,6 @@ namespace Syncfusion.Windows.Shared
 {
     public enum DateTimePattern
     {
-        ShortDate,
-        CustomPattern
+        ShortDate
     }
 }

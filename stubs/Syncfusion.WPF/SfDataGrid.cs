@@ -19,7 +19,6 @@ namespace Syncfusion.UI.Xaml.Grid
 
     public enum GridLengthUnitType
     {
-        None,
         Auto
     }
 
@@ -50,12 +49,9 @@ namespace Syncfusion.UI.Xaml.Grid
             set
             {
                 columnSizer = value;
-                if (value == GridLengthUnitType.Auto)
+                foreach (DataGridColumn column in Columns)
                 {
-                    foreach (DataGridColumn column in Columns)
-                    {
-                        column.Width = DataGridLength.Auto;
-                    }
+                    column.Width = DataGridLength.Auto;
                 }
             }
         }
@@ -205,7 +201,7 @@ namespace Syncfusion.UI.Xaml.Grid
 
         protected virtual string StringFormat => null;
 
-        protected void Bind()
+        private void Bind()
         {
             Binding = new Binding(mappingName) { StringFormat = StringFormat, ConverterCulture = CultureInfo.CurrentCulture };
         }
@@ -217,30 +213,12 @@ namespace Syncfusion.UI.Xaml.Grid
 
     public class GridDateTimeColumn : GridTextColumn
     {
-        private DateTimePattern pattern;
-        private string customPattern;
+        public DateTimePattern Pattern { get; set; }
 
-        public DateTimePattern Pattern
-        {
-            get => pattern;
-            set
-            {
-                pattern = value;
-                Bind();
-            }
-        }
+        public string CustomPattern { get; set; }
 
-        public string CustomPattern
-        {
-            get => customPattern;
-            set
-            {
-                customPattern = value;
-                Bind();
-            }
-        }
-
-        // CustomPattern is shown only when Pattern selects it.
-        protected override string StringFormat => pattern == DateTimePattern.CustomPattern ? customPattern : "d";
+        // ShortDate, the only pattern the project sets, shows the short date; as in Syncfusion's
+        // grid, CustomPattern is not used with it.
+        protected override string StringFormat => "d";
     }
 }

@@ -1,7 +1,7 @@
 // A stand-in for the paid Syncfusion controls, written from the project's calls:
 // SfTreeView is a WPF TreeView whose context menu opens on items only, after ItemContextMenuOpening
-// has told the handler which node (its level and its item) the menu is for. Like Syncfusion's, its
-// SelectedItem can be bound; it follows the item the user selects.
+// has told the handler which node (its level and its item) the menu is for; that item becomes the
+// selected one. Like Syncfusion's, its SelectedItem can be bound; it follows the item the user selects.
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -72,6 +72,11 @@ namespace Syncfusion.UI.Xaml.TreeView
             };
             ItemContextMenuOpening?.Invoke(this, args);
             e.Handled = args.Cancel;
+            if (!args.Cancel)
+            {
+                // The menu's commands act on the selected item, so the item it opens for is selected.
+                item.IsSelected = true;
+            }
         }
     }
 }

@@ -9,11 +9,6 @@ public enum DirectoryContextType { Domain = 0, Forest = 1, DirectoryServer = 2 }
 /// <summary>The forest functional level (rootDSE forestFunctionality).</summary>
 public enum ForestMode { Windows2008Forest = 3 }
 
-public class ActiveDirectoryObjectNotFoundException : Exception
-{
-    public ActiveDirectoryObjectNotFoundException(string message) : base(message) { }
-}
-
 public class DirectoryContext
 {
     public DirectoryContext(DirectoryContextType contextType) { ContextType = contextType; }
@@ -23,7 +18,7 @@ public class DirectoryContext
 
     public DirectoryContextType ContextType { get; }
     public string Name { get; }
-    public string UserName { get; }
+    internal string UserName { get; }
     internal string Password { get; }
 
     internal DirectoryEntry Entry(string server, string dn) => new("LDAP://" + server + "/" + dn.Replace("/", "\\/"), UserName, Password, AuthenticationTypes.Secure);
@@ -74,7 +69,7 @@ public class Domain : ActiveDirectoryPartition
     internal static string DnsName(string dn) => string.Join(".", dn.Split(',').Select(p => p.Substring(p.IndexOf('=') + 1)));
 }
 
-public class Forest : IDisposable
+public class Forest
 {
     private readonly DirectoryContext context;
     private readonly string server;
@@ -111,18 +106,15 @@ public class Forest : IDisposable
     public GlobalCatalog FindGlobalCatalog()
     {
         if (!"TRUE".Equals(Convert.ToString(rootDse["isGlobalCatalogReady"].Value), StringComparison.OrdinalIgnoreCase))
-            throw new ActiveDirectoryObjectNotFoundException("No global catalog found in forest " + Name);
+            throw new InvalidOperationException("No global catalog found in forest " + Name);
         return new GlobalCatalog((string)rootDse["dnsHostName"].Value);
     }
-
-    public void Dispose() { }
 }
 
-public class DomainController : IDisposable
+public class DomainController
 {
     internal DomainController(string name) { Name = name; }
     public string Name { get; }
-    public void Dispose() { }
 }
 
 public class GlobalCatalog : DomainController

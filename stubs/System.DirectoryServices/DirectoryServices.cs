@@ -23,13 +23,8 @@ public enum AuthenticationTypes { Secure = 1, FastBind = 32, ServerBind = 512 }
 
 public enum SearchScope { Base = 0, OneLevel = 1, Subtree = 2 }
 
-[Flags]
-public enum ActiveDirectoryRights { DeleteChild = 2, DeleteTree = 64, Delete = 65536 }
-
-public class DirectoryServicesCOMException : COMException
-{
-    public DirectoryServicesCOMException(string message, int errorCode) : base(message, errorCode) { }
-}
+/// <summary>The callers compare the access mask as a number.</summary>
+public enum ActiveDirectoryRights { }
 
 public class DirectoryEntry : IDisposable
 {
@@ -38,8 +33,7 @@ public class DirectoryEntry : IDisposable
 
     public DirectoryEntry() { }
     public DirectoryEntry(string path) { Path = path; }
-    public DirectoryEntry(string path, string username, string password) : this(path) { Username = username; Password = password; }
-    public DirectoryEntry(string path, string username, string password, AuthenticationTypes authenticationType) : this(path, username, password) { AuthenticationType = authenticationType; }
+    public DirectoryEntry(string path, string username, string password, AuthenticationTypes authenticationType) : this(path) { Username = username; Password = password; AuthenticationType = authenticationType; }
 
     public string Path { get; set; } = "";
     public string Username { get; set; }
@@ -93,7 +87,7 @@ public class PropertyValueCollection : IEnumerable
 
     public object Value => values.Count == 0 ? null : values.Count == 1 ? values[0] : values.ToArray();
     public object this[int index] => values[index];
-    public int Count => values.Count;
+    internal int Count => values.Count;
     public IEnumerator GetEnumerator() => values.GetEnumerator();
 }
 
@@ -135,7 +129,6 @@ public class SearchResultCollection : IEnumerable, IDisposable
     internal SearchResultCollection(List<SearchResult> results) { this.results = results; }
 
     public int Count => results.Count;
-    public SearchResult this[int index] => results[index];
     public IEnumerator GetEnumerator() => results.GetEnumerator();
     public void Dispose() { }
 }
@@ -259,11 +252,11 @@ internal static class Ldap
         }
         catch (P.LdapException ex)
         {
-            throw new DirectoryServicesCOMException(ex.Message, ex.ErrorCode == 49 ? ERROR_LOGON_FAILURE : E_FAIL);
+            throw new COMException(ex.Message, ex.ErrorCode == 49 ? ERROR_LOGON_FAILURE : E_FAIL);
         }
         catch (P.DirectoryOperationException ex)
         {
-            throw new DirectoryServicesCOMException(ex.Message, E_FAIL);
+            throw new COMException(ex.Message, E_FAIL);
         }
     }
 

@@ -1,3 +1,4 @@
+using System.DirectoryServices;
 using ADFastReporter.Database;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
@@ -59,12 +60,13 @@ public class DatabaseTests : IDisposable
     }
 
     [Fact]
-    public void TaskNIS2EventAndReportSaveAndReadBack()
+    public void ConnectionTaskNIS2EventAndReportSaveAndReadBack()
     {
         using (var db = Open())
         {
             var connection = new Connection { Name = "dc", Server = "127.0.0.1", Username = "" };
             db.Connections.Add(connection);
+            db.Connections.Add(new Connection { Name = "base", Server = "127.0.0.1", Username = "", SearchLevel = SearchScope.Base });
             db.SaveChanges();
 
             db.Tasks.Add(new TaskDefinition
@@ -90,6 +92,8 @@ public class DatabaseTests : IDisposable
 
         using (var db = Open())
         {
+            Assert.Equal(new[] { SearchScope.Subtree, SearchScope.Base }, db.Connections.OrderBy(c => c.Id).Select(c => c.SearchLevel));
+
             var task = db.Tasks.Single();
             Assert.Null(task.RunAsUsername);
             Assert.Null(task.EmailTo);

@@ -89,25 +89,13 @@ public class ExportManagerTests : IDisposable
     }
 
     [Fact]
-    public void Html_BuiltInStyleAndTemplate()
+    public void Html_BuiltInStyleTable()
     {
         string path = Path.Combine(dir, "r.html");
         manager.ExportToHTML(path, "Users", "Enabled users", records, fields);
+
         var html = XDocument.Load(path);
         Assert.Contains("border-collapse", html.Descendants("style").Single().Value);
-        AssertTable(html);
-
-        string template = Path.Combine(dir, "template.html");
-        File.WriteAllText(template, "<html><body><div id=\"report\"><!--AD FastReporter--></div></body></html>");
-        manager.ExportToHTML(path, "Users", "Enabled users", records, fields, HTMLExportFormat.HTML_TEMPLATE_FORMAT, template);
-        html = XDocument.Load(path);
-        Assert.Empty(html.Descendants("style"));
-        Assert.Equal("report", html.Descendants("table").Single().Parent.Attribute("id").Value);
-        AssertTable(html);
-    }
-
-    private static void AssertTable(XDocument html)
-    {
         Assert.Equal("Users", html.Descendants("h3").Single().Value);
         Assert.Equal("Enabled users", html.Descendants("p").Single().Value);
         Assert.Equal(Headers, html.Descendants("th").Select(th => th.Value));

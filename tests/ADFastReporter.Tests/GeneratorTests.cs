@@ -120,6 +120,19 @@ public sealed class GeneratorTests : IDisposable
     }
 
     [Fact]
+    public void NIS2ComputedFieldsGetTheirAttributes()
+    {
+        // days since last logon, has privileged access, access review required: no attribute of their own
+        var nis2 = core.Use(db => db.Fields.AsNoTracking().Where(f => f.DataType >= FieldDataTypes.DAYS_SINCE_LASTLOGON).OrderBy(f => f.DataType).ToList());
+        var users = Generator.Run(connection, Form("RF_001"), Fields(753).Concat(nis2).ToList()).Results.ToDictionary(r => (string)r.FieldItems[753]);
+
+        // Administrator has adminCount 1 and a last logon (the tests bind as it); alice has neither
+        Assert.IsType<int>(users["Administrator"].FieldItems[nis2[0].Id]);
+        Assert.Equal(new object[] { true, true }, new[] { users["Administrator"].FieldItems[nis2[1].Id], users["Administrator"].FieldItems[nis2[2].Id] });
+        Assert.Equal(new object[] { "", false, false }, nis2.Select(f => users["alice"].FieldItems[f.Id]));
+    }
+
+    [Fact]
     public void FiltersNarrowTheResult()
     {
         var fields = Fields(753, 994);

@@ -937,6 +937,20 @@ namespace ADFastReporter.Core
             {
                 extraNames = [ "ms-Mcs-AdmPwdExpirationTime" ];
             }
+            // The computed NIS2 fields have no attribute of their own (an empty name); these are
+            // the attributes their processors read.
+            if (dataType == FieldDataTypes.DAYS_SINCE_LASTLOGON)
+            {
+                extraNames = [ "lastlogon", "lastlogontimestamp", "whencreated", "pwdlastset", "samaccounttype" ];
+            }
+            if (dataType == FieldDataTypes.HAS_ADMIN_PRIVILEGES)
+            {
+                extraNames = [ "admincount" ];
+            }
+            if (dataType == FieldDataTypes.NIS2_REVIEW_REQUIRED)
+            {
+                extraNames = [ "admincount", "employeeType", "servicePrincipalName", "lastlogon", "lastlogontimestamp", "whencreated", "pwdlastset", "samaccounttype" ];
+            }
             return extraNames;
         }
     }

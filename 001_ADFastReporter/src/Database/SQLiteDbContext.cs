@@ -89,7 +89,8 @@ namespace ADFastReporter.Database
             modelBuilder.Entity<FilterCriteria>().Ignore(x => x.SaveValidationError);
 
             // Connections saved without a search level get Subtree from the database default.
-            modelBuilder.Entity<Connection>().Property(b => b.SearchLevel).HasDefaultValue(SearchScope.Subtree);
+            // Subtree is the sentinel (and the property's initial value), so Base is stored as set.
+            modelBuilder.Entity<Connection>().Property(b => b.SearchLevel).HasDefaultValue(SearchScope.Subtree).HasSentinel(SearchScope.Subtree);
         }
     }
 

@@ -174,7 +174,7 @@ public partial class TaskDialogViewModel : DialogViewModelBase
     {
         if(EditorTaskDefinition != null && EditorTaskDefinition.ReportForm != null)
         {
-            CustomizeFieldsDialogResult result = _dialog.ShowCustomizeFieldsDialog((Window)owner, "Customize visible report fields", EditorTaskDefinition.ReportForm.ReportType, EditorTaskDefinition.DisplayAttributes);
+            CustomizeFieldsDialogResult result = _dialog.ShowCustomizeFieldsDialog((Window)owner, "Customize visible report fields", EditorTaskDefinition.ReportForm.ReportType, EditorTaskDefinition.DisplayAttributes ?? EditorTaskDefinition.ReportForm.DisplayAttributes);
             if (result.DialogResult == DialogResult.Save)
             {
                 EditorTaskDefinition.DisplayAttributes = result.NewDisplayFields;

@@ -109,40 +109,13 @@ public class ExportManager
     }
 
     /// <summary>
-    /// An HTML table, as the old generation wrote it: htmlFormat picks the built-in style, the
-    /// custom CSS in htmlFormatData, or the template file named by htmlFormatData, whose text
-    /// before and after the "&lt;!--AD FastReporter--&gt;" placeholder surrounds the table.
+    /// An HTML table in the built-in style, as the old generation wrote it (its HTML format
+    /// setting always gave the built-in style).
     /// </summary>
-    public void ExportToHTML(string path, string reportName, string filterDesc, List<ReportRecord> records, List<BaseReportField> fields, HTMLExportFormat htmlFormat = HTMLExportFormat.DEFAULT_HTML_FORMAT, string htmlFormatData = null)
+    public void ExportToHTML(string path, string reportName, string filterDesc, List<ReportRecord> records, List<BaseReportField> fields)
     {
-        string header = string.Empty;
-        string footer = string.Empty;
-        if (htmlFormat == HTMLExportFormat.HTML_TEMPLATE_FORMAT)
-        {
-            string template = File.ReadAllText(htmlFormatData);
-            string placeholder = "<!--AD FastReporter-->";
-            int index = template.IndexOf(placeholder);
-            if (index < 1)
-            {
-                placeholder = "<!--ADFastReporter-->"; //for backwards compatibility
-                index = template.IndexOf(placeholder);
-            }
-            if (index > 0)
-            {
-                header = template.Substring(0, index);
-                footer = template.Substring(index + placeholder.Length);
-            }
-        }
-        else
-        {
-            header = "<html>\n<head>\n<title>" + SpecialChars(reportName) + "</title>\n<style>\n"
-                + (htmlFormat == HTMLExportFormat.INTERNAL_CSS_FORMAT ? htmlFormatData : DefaultCSS)
-                + "\n</style>\n</head>\n<body>";
-            footer = "</body>\n</html>";
-        }
-
         using StreamWriter sw = new StreamWriter(path, false, Encoding.UTF8);
-        sw.WriteLine(header);
+        sw.WriteLine("<html>\n<head>\n<title>" + SpecialChars(reportName) + "</title>\n<style>\n" + DefaultCSS + "\n</style>\n</head>\n<body>");
         sw.WriteLine("<h3>" + SpecialChars(reportName) + "</h3>");
         sw.WriteLine("<p>" + HtmlLines(SpecialChars(filterDesc)) + "</p>");
         sw.WriteLine("<table>");
@@ -167,7 +140,7 @@ public class ExportManager
         }
         sw.WriteLine("</tbody>");
         sw.WriteLine("</table>");
-        sw.WriteLine(footer);
+        sw.WriteLine("</body>\n</html>");
     }
 
     /// <summary>

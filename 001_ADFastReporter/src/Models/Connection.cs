@@ -29,7 +29,7 @@ public class Connection
     public bool SavePass { get; set; }
     public bool UseAsDefault { get; set; }
     public string? Container { get; set; }
-    public SearchScope SearchLevel { get; set; }
+    public SearchScope SearchLevel { get; set; } = SearchScope.Subtree;
     public ICollection<DomainControllerItem> DomainControllers { get; set; } = new List<DomainControllerItem>();
 
     [NotMapped]

@@ -1,4 +1,3 @@
-using System;
 using ADFastReporter.Utils;
 
 namespace ADFastReporterLib
@@ -12,11 +11,6 @@ namespace ADFastReporterLib
         public static void WriteLog(string message)
         {
             GlobalLogger.LogDebug(message);
-        }
-
-        public static void WriteLog(string message, Exception ex)
-        {
-            GlobalLogger.LogError(ex, message);
         }
     }
 }

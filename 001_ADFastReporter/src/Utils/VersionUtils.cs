@@ -34,7 +34,7 @@ public static class VersionUtils
     public static string GetLocalAppDataFolder()
     {
         var root = OperatingSystem.IsWindows() ? Environment.SpecialFolder.CommonApplicationData : Environment.SpecialFolder.LocalApplicationData;
-        return Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(root), "SyveRio", "ADFastReporter")).FullName;
+        return Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(root, Environment.SpecialFolderOption.Create), "SyveRio", "ADFastReporter")).FullName;
     }
 
     /// <summary>
@@ -43,7 +43,7 @@ public static class VersionUtils
     /// </summary>
     public static string GetLegacyLocalAppDataFolder()
     {
-        return Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SyveRio", "ADFastReporter")).FullName;
+        return Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "SyveRio", "ADFastReporter")).FullName;
     }
 
     /// <summary>

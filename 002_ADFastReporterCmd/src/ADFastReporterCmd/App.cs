@@ -71,7 +71,7 @@ namespace ADFastReporterCmd
             if (options.debug)
             {
                 foreach (var rule in NLog.LogManager.Configuration?.LoggingRules ?? [])
-                    rule.EnableLoggingForLevels(NLog.LogLevel.Debug, NLog.LogLevel.Fatal);
+                    rule.EnableLoggingForLevel(NLog.LogLevel.Debug);
                 NLog.LogManager.ReconfigExistingLoggers();
             }
 
@@ -86,13 +86,17 @@ namespace ADFastReporterCmd
             catch (Exception ex)
             {
                 _log.LogError(ex, "Cannot read the database.");
-                Console.WriteLine("Cannot read the database: " + ex.Message);
+                // NLog's console target shows the errors; without an NLog section in cmdsettings.json
+                // they are written to the console here.
+                if (NLog.LogManager.Configuration == null)
+                    Console.WriteLine("Cannot read the database: " + ex.Message);
                 return EXIT_DATABASE_FAILED;
             }
             if (task == null)
             {
                 _log.LogError("Task not found with ID = " + options.id);
-                Console.WriteLine("Task not found with ID = " + options.id);
+                if (NLog.LogManager.Configuration == null)
+                    Console.WriteLine("Task not found with ID = " + options.id);
                 return EXIT_TASK_NOT_FOUND;
             }
 
@@ -100,7 +104,8 @@ namespace ADFastReporterCmd
             if (mode != LicenseInfo.LicenseMode.Pro && mode != LicenseInfo.LicenseMode.Trial)
             {
                 _log.LogError(ProOnlyMessage);
-                Console.WriteLine(ProOnlyMessage);
+                if (NLog.LogManager.Configuration == null)
+                    Console.WriteLine(ProOnlyMessage);
                 return EXIT_NO_LICENSE;
             }
 

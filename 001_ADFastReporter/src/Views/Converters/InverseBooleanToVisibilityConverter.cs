@@ -17,7 +17,7 @@ namespace ADFastReporter.Views.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is Visibility visibility && visibility != Visibility.Visible;
+            throw new NotSupportedException();
         }
     }
 }

@@ -21,16 +21,18 @@ namespace ADFastReporter.Views.SubViews
         public ReportViewUserControl()
         {
             InitializeComponent();
-            this.Loaded += ReportViewUserControl_Loaded;
+            this.DataContextChanged += ReportViewUserControl_DataContextChanged;
         }
 
         /// <summary>
-        /// Columns are built once, on Loaded, from the view model's SourceFields. If the
-        /// DataContext is not a ReportViewViewModel at that moment, the grid keeps no columns,
-        /// because AutoGenerateColumns is off in the XAML.
+        /// Columns are built from the view model's SourceFields whenever the view gets a view model:
+        /// the tab host keeps this view when it switches from one report to another. If the
+        /// DataContext is not a ReportViewViewModel, the grid keeps no columns, because
+        /// AutoGenerateColumns is off in the XAML.
         /// </summary>
-        private void ReportViewUserControl_Loaded(object sender, RoutedEventArgs e)
+        private void ReportViewUserControl_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            resultGrid.Columns.Clear();
             if (DataContext is ReportViewViewModel)
             {
                 this.GenerateColumns((DataContext as ReportViewViewModel).SourceFields);
