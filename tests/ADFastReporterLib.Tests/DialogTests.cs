@@ -59,6 +59,7 @@ namespace ADFastReporterLib.Tests
             Options.OpenInTableView = true;
             ReportType users = new ReportType(10);
             ReportField account = users.GetFieldByName("sAMAccountName");
+            ReportField disabled = users.GetFieldById(994);
             ReportField proOnly = users.FieldsList.First(f => f.ProOnly);
             ReportForm proForm = new ReportForm(0, "Pro filter", 10, "")
             {
@@ -70,7 +71,7 @@ namespace ADFastReporterLib.Tests
                 using (GeneratorForm gen = new GeneratorForm())
                 {
                     gen.selectedReport = report;
-                    gen.selectedFields = new List<ReportField> { account };
+                    gen.selectedFields = new List<ReportField> { account, disabled };
                     gen.conn = DirectoryConnection();
                     gen.NoReportLog = true;
                     gen.DNFormat = Options.DN_CN_CONT;
@@ -84,7 +85,8 @@ namespace ADFastReporterLib.Tests
                     {
                         Assert.True(string.IsNullOrEmpty(gen.errors), gen.errors);
                         Assert.Equal(1, gen.ResultAction);
-                        Assert.Contains(gen.resultItems, r => Convert.ToString(r.FieldItems[account._ID]) == "alice");
+                        // The seed disables carol, not alice; Mono hands userAccountControl over as text.
+                        Assert.Equal(new object[] { false, true }, new[] { "alice", "carol" }.Select(n => gen.resultItems.Single(r => Convert.ToString(r.FieldItems[account._ID]) == n).FieldItems[disabled._ID]));
                     }
                 }
             }

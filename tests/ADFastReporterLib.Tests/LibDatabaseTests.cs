@@ -68,9 +68,10 @@ namespace ADFastReporterLib.Tests
                 Assert.NotEmpty(reportType.FieldsList);
                 Assert.NotEmpty(reportType.LoadReports());
             }
-            // Upgrade step 9 renames the built-in form REPORT_95, found by the code step 4 gave it.
-            ReportForm securityGroups = new ReportType(30).LoadReports().Single(r => r.Name == "All security groups");
-            Assert.Equal("(groupType:1.2.840.113556.1.4.803:=-2147483648)", securityGroups.Filters.Single().GetLdapFilter(null, 30));
+            // Upgrade step 12 adds three filters to the built-in form REPORT_144, found by the code
+            // step 4 gave it.
+            ReportForm hidden = new ReportType(40).LoadReports().Single(r => r.Name == "Users that are hidden from exchange address list");
+            Assert.Equal(new[] { 1152, 1154, 1156, 1167 }, hidden.Filters.Select(f => f.FieldID).OrderBy(id => id));
         }
 
         [Fact]
