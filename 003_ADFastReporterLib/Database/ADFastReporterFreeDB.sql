@@ -62,6 +62,8 @@ SELECT CAST(Id AS INTEGER), NULLIF(Name, ''), DisplayName,
 FROM FIELDS_CSV
 WHERE CAST(Id AS INTEGER) < 1288 OR (CAST(Id AS INTEGER) > 1365 AND CAST(DataType AS INTEGER) <= 106);
 DROP TABLE FIELDS_CSV;
+-- A group's Member Of is a text in a DN list for the core's local filter; 003 filters it as direct memberships.
+UPDATE ATTRIBUTES SET DATA_TYPE = 12 WHERE ATTRIBUTE_ID = 775;
 -- Upgrade step 10 expects the attribute counter at 1287.
 DELETE FROM sqlite_sequence WHERE name = 'ATTRIBUTES';
 INSERT INTO sqlite_sequence (name, seq) VALUES ('ATTRIBUTES', 1287);

@@ -1,4 +1,5 @@
 using System.DirectoryServices;
+using System.Net;
 using ADFastReporter.Core;
 using ADFastReporter.Database;
 using ADFastReporter.Models;
@@ -8,6 +9,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 using static ADFastReporterLib.FilterOperations;
+using Ldap = System.DirectoryServices.Protocols;
 
 namespace ADFastReporter.Tests;
 
@@ -150,6 +152,40 @@ public sealed class GeneratorTests : IDisposable
         var inherited = Generator.Run(connection, FilterForm(766, Operations.Contains, Engineers), fields);
         Assert.Equal(new[] { "bob", "carol" }, Column(inherited, 753));
         Assert.All(inherited.Results, r => Assert.False(r.FieldItems.ContainsKey(766)));
+    }
+
+    [Fact]
+    public void NIS2InactiveFormsKeepWhatOnlyTheLocalCriteriaOfTheirOrGroupKeeps()
+    {
+        // last logon timestamp before 90 days (LDAP) or last logon empty (checked after the search)
+        var users = Generator.Generate(connection, Form("RF_NIS2_002"), Fields(753, 758));
+        Assert.Equal("", users.Notes);
+        Assert.Subset(Column(users, 753).ToHashSet(), new HashSet<string> { "alice", "bob", "carol" });
+        Assert.DoesNotContain("Administrator", Column(users, 753));
+        Assert.All(users.Results, r => Assert.Equal("", r.FieldItems[758]));
+
+        Assert.Subset(Column(Generator.Generate(connection, Form("RF_NIS2_009"), Fields(819, 794)), 819).ToHashSet(), new HashSet<string> { "WS001", "SRV001" });
+    }
+
+    [Fact]
+    public void NIS2PrivilegedGroupsMatchTheNameOrATextOfTheirMemberships()
+    {
+        // SalesDist is made a direct member of Schema Admins for this test
+        const string schemaAdmins = "CN=Schema Admins,CN=Users,DC=adfr,DC=test", salesDist = "CN=SalesDist,OU=Sales,OU=Staff,DC=adfr,DC=test";
+        using var ldap = new Ldap.LdapConnection(new Ldap.LdapDirectoryIdentifier(Server), new NetworkCredential(User, Pass), Ldap.AuthType.Basic);
+        ldap.SendRequest(new Ldap.ModifyRequest(schemaAdmins, Ldap.DirectoryAttributeOperation.Add, "member", salesDist));
+        try
+        {
+            var done = Generator.Generate(connection, Form("RF_NIS2_005"), Fields(826));
+            Assert.Equal("", done.Errors);
+            var names = Column(done, 826);
+            Assert.Subset(names.ToHashSet(), new HashSet<string> { "Domain Admins", "Schema Admins", "SalesDist" });
+            Assert.All(names.Where(name => name != "SalesDist"), name => Assert.Contains("Admin", name));
+        }
+        finally
+        {
+            ldap.SendRequest(new Ldap.ModifyRequest(schemaAdmins, Ldap.DirectoryAttributeOperation.Delete, "member", salesDist));
+        }
     }
 
     [Fact]

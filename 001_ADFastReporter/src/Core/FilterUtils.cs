@@ -207,6 +207,11 @@ namespace ADFastReporter.Core
                     }
                 }
 
+                // An OR group that holds a criteria checked after the search is checked there as a
+                // whole: its LDAP clause would drop the records that only that criteria keeps.
+                if (filterGroup.Condition != FilterGroupCondition.AND && NeedLocalFiltering(filterGroupId))
+                    criterias.Clear();
+
                 // если есть какие-то критерии, то добавляем в начало "(& или (|" и в конец ")"
                 if (criterias.Length > 0)
                 {
@@ -252,8 +257,8 @@ namespace ADFastReporter.Core
             BaseReportField field = criteria.Field;
 
             // Data types with no directory equivalent contribute an empty string, which the
-            // enclosing group simply skips.
-            if (FieldUtils.EmptyLdapFilter(field.DataType))
+            // enclosing group simply skips; so does a text in a DN list, checked after the search.
+            if (FieldUtils.EmptyLdapFilter(field.DataType) || (field.DataType == FieldDataTypes.MULTI_DN_TYPE && criteria.LocalFilter))
                 return string.Empty;
 
             // Only string comparisons, boolean flags and the membership lookups use the escaped
@@ -794,7 +799,7 @@ namespace ADFastReporter.Core
                 filterParams.RootFilterGroup = GetFilterTree(reportForm.FilterGroupId.Value);
             }
             var filterFields = GetCriterias(filterParams.RootFilterGroup).Select(crit => crit.Field).ToList();
-            var localFields = GetCriterias(filterParams.RootFilterGroup).Where(crit => crit.LocalFilter).Select(crit => crit.Field).ToList();
+            var localFields = GetLocalCriterias(filterParams.RootFilterGroup).Select(crit => crit.Field).ToList();
 
             filterParams.FieldsForLocalFiltering = localFields.SelectMany(field => (field.ExtraNames ?? []).Prepend(field.Name))
                 .Where(name => !string.IsNullOrEmpty(name)).Distinct().ToArray();
@@ -841,16 +846,37 @@ namespace ADFastReporter.Core
         }
 
         /// <summary>
-        /// Checks a record against the criteria the LDAP filter could not answer (LocalFilter).
+        /// The criteria checked after the search: those with LocalFilter, and every criteria below
+        /// an OR group that holds one, whose LDAP clause GetGroupFilter leaves out (all).
+        /// </summary>
+        public static IEnumerable<FilterCriteria> GetLocalCriterias(FilterGroup filterGroup, bool all = false)
+        {
+            all = all || IsLocalGroup(filterGroup);
+            foreach (FilterCriteria crit in filterGroup?.Criterias ?? [])
+            {
+                if (crit.SubFilterGroup != null)
+                    foreach (FilterCriteria subCrit in GetLocalCriterias(crit.SubFilterGroup, all))
+                        yield return subCrit;
+                else if (crit.Field != null && (all || crit.LocalFilter))
+                    yield return crit;
+            }
+        }
+
+        private static bool IsLocalGroup(FilterGroup filterGroup) =>
+            filterGroup != null && filterGroup.Condition != FilterGroupCondition.AND && GetCriterias(filterGroup).Any(crit => crit.LocalFilter);
+
+        /// <summary>
+        /// Checks a record against the criteria the LDAP filter could not answer (GetLocalCriterias).
         /// The other criteria were applied by the search, so they count as met here.
         /// </summary>
-        public bool DoLocalFilter(ReportRecord record, FilterGroup filterGroup)
+        public bool DoLocalFilter(ReportRecord record, FilterGroup filterGroup, bool all = false)
         {
             if (filterGroup == null || filterGroup.Criterias.Count == 0)
                 return true;
 
-            var results = filterGroup.Criterias.Select(crit => crit.SubFilterGroup != null ? DoLocalFilter(record, crit.SubFilterGroup)
-                : crit.Field == null || !crit.LocalFilter || DoLocalCriteria(record, crit));
+            all = all || IsLocalGroup(filterGroup);
+            var results = filterGroup.Criterias.Select(crit => crit.SubFilterGroup != null ? DoLocalFilter(record, crit.SubFilterGroup, all)
+                : crit.Field == null || !(all || crit.LocalFilter) || DoLocalCriteria(record, crit));
             return filterGroup.Condition == FilterGroupCondition.AND ? results.All(x => x) : results.Any(x => x);
         }
 
@@ -894,6 +920,10 @@ namespace ADFastReporter.Core
                 case FilterOperations.Operations.IsShorterThan: return text.Length < Convert.ToInt32(critValue);
                 case FilterOperations.Operations.IsLongerThan: return text.Length > Convert.ToInt32(critValue);
             }
+
+            // A date field without a date falls in no range, as in the LDAP filter.
+            if (value is not DateTime && FieldUtils.UseDateControls(crit.Field.DataType))
+                return op == FilterOperations.Operations.NotEquals || op == FilterOperations.Operations.IsNot || op == FilterOperations.Operations.NotBetween;
 
             if (value is DateTime dateValue)
             {

@@ -168,7 +168,7 @@ public class Generator
             _log.LogInformation("Search using DC: " + domainControllerName + " and GC: " + gcIp + " and add DC for non replicated: " + string.Join(";", dcList));
 
             // Fields of local filters that are not shown are read for the check only.
-            var localFields = FilterUtils.GetCriterias(filterParams.RootFilterGroup).Where(crit => crit.LocalFilter).Select(crit => crit.Field)
+            var localFields = FilterUtils.GetLocalCriterias(filterParams.RootFilterGroup).Select(crit => crit.Field)
                 .Where(field => !fields.Any(x => x.Id == field.Id)).DistinctBy(field => field.Id).ToList();
             var readFields = fields.Concat(localFields).ToList();
 

@@ -68,8 +68,8 @@ namespace ADFastReporter.Models
         /// <summary>
         /// True when the criteria cannot be (fully) answered by the LDAP filter and each record
         /// must be checked after the search: fields without an LDAP form, memberships of one group
-        /// kind (the LDAP clause also matches the other kinds) and the operations that compare
-        /// against a file list or the text length.
+        /// kind (the LDAP clause also matches the other kinds), a text in a DN list and the
+        /// operations that compare against a file list or the text length.
         /// </summary>
         [NotMapped]
         public bool LocalFilter
@@ -86,6 +86,11 @@ namespace ADFastReporter.Models
                         Field.DataType == FieldDataTypes.MEMBER_GLOBAL ||
                         Field.DataType == FieldDataTypes.MEMBER_SECURITY ||
                         Field.DataType == FieldDataTypes.MEMBER_UNIVERSAL)
+                        return true;
+
+                    // The directory matches no part of a DN, so a text in a DN list is looked for here.
+                    if (Field.DataType == FieldDataTypes.MULTI_DN_TYPE &&
+                        (Operation == FilterOperations.Operations.Contains || Operation == FilterOperations.Operations.NotContains))
                         return true;
                 }
 
