@@ -128,7 +128,7 @@ namespace ADFastReporterLib
                     search.SearchRoot = aDomainEntry;
                 }
 
-                search.Filter = "((distinguishedName=" + FixLdapSpecialChars(dnString) + "))";
+                search.Filter = "(distinguishedName=" + FixLdapSpecialChars(dnString) + ")";
                 search.PropertiesToLoad.Add("objectSID");
 
                 SecurityIdentifier sid = new SecurityIdentifier((byte[])(search.FindOne().Properties["objectSid"][0]), 0);

@@ -441,11 +441,11 @@ namespace ADFastReporterLib
 
             // Get primary group SID
             if (this.Field.DataType == (int)ReportField.FieldType.PrimaryGroup) /* User Primary Group */
-                value = ADHelper.GetSidFromDN(value, adEntry);
+                value = ADHelper.GetSidFromDN(this.Value, adEntry);
 
             // Get Memberof filter group SID
             if (this.Field.DataType == (int)ReportField.FieldType.Memberof)
-                filterUserSid = ADHelper.GetSidFromDN(value, adEntry);
+                filterUserSid = ADHelper.GetSidFromDN(this.Value, adEntry);
 
             // Bitwise compare for Group Scope, Group Type and System Flag
             if (this.Field.DataType == (int)ReportField.FieldType.GroupScope || 

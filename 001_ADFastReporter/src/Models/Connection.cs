@@ -21,11 +21,11 @@ public class Connection
     [Required]
     public string Name { get; set; }
     [Required]
-    public string Server { get; set; }
+    public string Server { get; set; } = "";
     public bool UseCurrentUser { get; set; }
     public bool UseCurrentDomain { get; set; }
     [Required]
-    public string Username { get; set; }
+    public string Username { get; set; } = "";
     public bool SavePass { get; set; }
     public bool UseAsDefault { get; set; }
     public string? Container { get; set; }
