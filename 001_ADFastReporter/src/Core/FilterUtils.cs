@@ -169,6 +169,7 @@ namespace ADFastReporter.Core
             _log.LogDebug("GetGroupFilter - filterGroupId = " + filterGroupId);
             bool useBaseFilter = true;
             bool requiresGC = false;
+            bool needLocalFiltering = false;
 
             var filterGroup = LoadGroup(filterGroupId);
 
@@ -181,13 +182,15 @@ namespace ADFastReporter.Core
                     if ((crit.SubFilterGroupId != null))
                     {
                         // A sub group's flags spread upward. If any nested level turns off the
-                        // base filter or needs GC, the whole tree does too. An empty sub group
-                        // adds an empty string, so it leaves no term.
+                        // base filter, needs GC or needs local filtering, the whole tree does too.
+                        // An empty sub group adds an empty string, so it leaves no term.
                         var group = GetGroupFilter(crit.SubFilterGroupId.Value, baseType);
                         if (!group.UseBaseFilter)
                             useBaseFilter = false;
                         if (group.RequiresGC)
                             requiresGC = true;
+                        if (group.NeedLocalFiltering)
+                            needLocalFiltering = true;
                         criterias.Append(group.LdapString);
                     }
 
@@ -202,6 +205,9 @@ namespace ADFastReporter.Core
                         if (crit.Field.UseGC)
                             requiresGC = true;
 
+                        if (crit.LocalFilter)
+                            needLocalFiltering = true;
+
                         // добавляем критирий в фильтрацию
                         criterias.Append(GetLdapFilter(crit, baseType));
                     }
@@ -209,7 +215,7 @@ namespace ADFastReporter.Core
 
                 // An OR group that holds a criteria checked after the search is checked there as a
                 // whole: its LDAP clause would drop the records that only that criteria keeps.
-                if (filterGroup.Condition != FilterGroupCondition.AND && NeedLocalFiltering(filterGroupId))
+                if (filterGroup.Condition != FilterGroupCondition.AND && needLocalFiltering)
                     criterias.Clear();
 
                 // если есть какие-то критерии, то добавляем в начало "(& или (|" и в конец ")"
@@ -224,7 +230,8 @@ namespace ADFastReporter.Core
             {
                 LdapString = criterias.ToString(),
                 UseBaseFilter = useBaseFilter,
-                RequiresGC = requiresGC
+                RequiresGC = requiresGC,
+                NeedLocalFiltering = needLocalFiltering
             };
         }
 
@@ -795,7 +802,7 @@ namespace ADFastReporter.Core
             if (reportForm.FilterGroupId != null)
             {
                 groupFilter = GetGroupFilter(reportForm.FilterGroupId.Value, reportForm.ReportType);
-                filterParams.NeedLocalFiltering = NeedLocalFiltering(reportForm.FilterGroupId.Value);
+                filterParams.NeedLocalFiltering = groupFilter.NeedLocalFiltering;
                 filterParams.RootFilterGroup = GetFilterTree(reportForm.FilterGroupId.Value);
             }
             var filterFields = GetCriterias(filterParams.RootFilterGroup).Select(crit => crit.Field).ToList();
