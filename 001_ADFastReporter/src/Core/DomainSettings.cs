@@ -34,7 +34,12 @@ public class DomainSettings
             {
                 // These values are stored as negative 100-ns intervals, and Duration turns them
                 // positive.
-                maxPwdAge = TimeSpan.FromTicks((long)(clock.Properties["maxPwdAge"][0])).Duration();
+                maxPwdAge = TimeSpan.FromTicks((long)(clock.Properties["maxPwdAge"][0]));
+
+                if (maxPwdAge != TimeSpan.MinValue)
+                {
+                    maxPwdAge = maxPwdAge.Duration();
+                }
             }
 
             if (clock.Properties.Contains("lockoutDuration"))

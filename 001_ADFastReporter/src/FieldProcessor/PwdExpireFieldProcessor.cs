@@ -30,7 +30,8 @@ public class PwdExpireFieldProcessor : IFieldProcessor
             (System.Convert.ToInt32(value.Properties["userAccountControl"][0]) & 65536) == 65536)
             return "";
 
-        if (value.Properties.Contains("pwdLastSet"))
+        // TimeSpan.MinValue: the domain sets no maximum password age, so no expiry date.
+        if (value.Properties.Contains("pwdLastSet") && fieldParams.DomainSettings.MaxPwdAge != TimeSpan.MinValue)
         {
             var v = (long)value.Properties["pwdLastSet"][0];
             if (v > 0 && !v.Equals(long.MaxValue))
