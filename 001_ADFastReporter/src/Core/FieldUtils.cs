@@ -769,43 +769,43 @@ namespace ADFastReporter.Core
         {
             string st = "";
             string separator = "|";
-            if ((EXC_RCP_DSP_TYPE_MailUserUserMailbox & value) == EXC_RCP_DSP_TYPE_MailUserUserMailbox)
+            if (value == EXC_RCP_DSP_TYPE_MailUserUserMailbox)
             {
                 st += (st.Length > 0 ? separator : "") + "MailUser(RemoteUserMailbox)";
             }
-            if ((EXC_RCP_DSP_TYPE_MailUserRoomMailbox & value) == EXC_RCP_DSP_TYPE_MailUserRoomMailbox)
+            if (value == EXC_RCP_DSP_TYPE_MailUserRoomMailbox)
             {
                 st += (st.Length > 0 ? separator : "") + "MailUser(RemoteRoomMailbox)";
             }
-            if ((EXC_RCP_DSP_TYPE_MailUserEquipmentMailbox & value) == EXC_RCP_DSP_TYPE_MailUserEquipmentMailbox)
+            if (value == EXC_RCP_DSP_TYPE_MailUserEquipmentMailbox)
             {
                 st += (st.Length > 0 ? separator : "") + "MailUser(RemoteEquipmentMailbox)";
             }
-            if ((EXC_RCP_DSP_TYPE_UserMailboxShared & value) == EXC_RCP_DSP_TYPE_UserMailboxShared)
+            if (value == EXC_RCP_DSP_TYPE_UserMailboxShared)
             {
                 st += (st.Length > 0 ? separator : "") + "UserMailbox(shared)";
             }
-            if ((EXC_RCP_DSP_TYPE_MailUniversalDistributionGroup & value) == EXC_RCP_DSP_TYPE_MailUniversalDistributionGroup)
+            if (value == EXC_RCP_DSP_TYPE_MailUniversalDistributionGroup)
             {
                 st += (st.Length > 0 ? separator : "") + "MailUniversalDistributionGroup";
             }
-            if ((EXC_RCP_DSP_TYPE_MailContact & value) == EXC_RCP_DSP_TYPE_MailContact)
+            if (value == EXC_RCP_DSP_TYPE_MailContact)
             {
                 st += (st.Length > 0 ? separator : "") + "MailContact";
             }
-            if ((EXC_RCP_DSP_TYPE_UserMailboxRoom & value) == EXC_RCP_DSP_TYPE_UserMailboxRoom)
+            if (value == EXC_RCP_DSP_TYPE_UserMailboxRoom)
             {
                 st += (st.Length > 0 ? separator : "") + "UserMailbox(room)";
             }
-            if ((EXC_RCP_DSP_TYPE_UserMailboxEquipment & value) == EXC_RCP_DSP_TYPE_UserMailboxEquipment)
+            if (value == EXC_RCP_DSP_TYPE_UserMailboxEquipment)
             {
                 st += (st.Length > 0 ? separator : "") + "UserMailbox(equipment)";
             }
-            if ((EXC_RCP_DSP_TYPE_UserMailbox & value) == EXC_RCP_DSP_TYPE_UserMailbox)
+            if (value == EXC_RCP_DSP_TYPE_UserMailbox)
             {
                 st += (st.Length > 0 ? separator : "") + "UserMailbox";
             }
-            if ((EXC_RCP_DSP_TYPE_MailUniversalSecurityGroup & value) == EXC_RCP_DSP_TYPE_MailUniversalSecurityGroup)
+            if (value == EXC_RCP_DSP_TYPE_MailUniversalSecurityGroup)
             {
                 st += (st.Length > 0 ? separator : "") + "MailUniversalSecurityGroup";
             }
