@@ -629,9 +629,9 @@ namespace ADFastReporterLib
                 
                 case (int)FilterOperations.Operations.IsBeforeToday: //is before today
                     if (this.Field.DataType == (int)ReportField.FieldType.WhenChanged)
-                        return "(" + fieldName + "<=" + DateTime.Today.AddDays(-1).ToUniversalTime().ToString(DATE_FORMAT) + ")";
+                        return "(" + fieldName + "<=" + DateTime.Today.AddSeconds(-1).ToUniversalTime().ToString(DATE_FORMAT) + ")";
                     else
-                        return "(&(" + fieldName + ">=1)(" + fieldName + "<=" + DateTime.Today.AddDays(-1).ToUniversalTime().ToFileTimeUtc() + "))";
+                        return "(&(" + fieldName + ">=1)(" + fieldName + "<=" + DateTime.Today.AddSeconds(-1).ToUniversalTime().ToFileTimeUtc() + "))";
 
                 // Greater and Less only apply to date fields. For other types they return "" and
                 // add no LDAP condition.

@@ -245,7 +245,7 @@ namespace ADFastReporter.Core
             switch (condition)
             {
                 case FilterGroupCondition.AND:
-                    return " &";
+                    return "&";
                 default:
                     return "|";
             }
@@ -626,9 +626,9 @@ namespace ADFastReporter.Core
 
                 case FilterOperations.Operations.IsBeforeToday:
                     if (field.DataType == FieldDataTypes.DATE_TYPE)
-                        return $"({critName}<={DateTime.Today.AddDays(-1).ToUniversalTime().ToString(DATE_FORMAT)})";
+                        return $"({critName}<={DateTime.Today.AddSeconds(-1).ToUniversalTime().ToString(DATE_FORMAT)})";
                     else // нет эквивалента в Filetime, !(>= сегодня) | >=1
-                        return $"(&({critName}>=1)({critName}<={DateTime.Today.AddDays(-1).ToUniversalTime().ToFileTimeUtc()}))";
+                        return $"(&({critName}>=1)({critName}<={DateTime.Today.AddSeconds(-1).ToUniversalTime().ToFileTimeUtc()}))";
 
                 case FilterOperations.Operations.Greater:
                     if (FieldUtils.UseDateControls(field.DataType))
@@ -954,7 +954,7 @@ namespace ADFastReporter.Core
                     case FilterOperations.Operations.BeyondYear: return date >= filterOperation.GetDate("");
                     case FilterOperations.Operations.InLast: return date >= filterOperation.GetDate(critValue, true) && date < today.AddDays(1);
                     case FilterOperations.Operations.InNext: return date >= today && date < filterOperation.GetDate(critValue, true);
-                    case FilterOperations.Operations.IsBeforeToday: return date <= today.AddDays(-1);
+                    case FilterOperations.Operations.IsBeforeToday: return date < today;
                     case FilterOperations.Operations.Greater: return date >= filterOperation.GetDate(critValue);
                     case FilterOperations.Operations.Less: return date <= filterOperation.GetDate(critValue);
                     case FilterOperations.Operations.GreaterRelative: return date >= filterOperation.GetDate(critValue, false, true);
