@@ -95,12 +95,12 @@ namespace ADFastReporter.Core
                 titleLower.Contains("temporary"))
                 return "Contractor";
                 
-            // "service" matches titles such as "Customer Service", so those are classified as
-            // Vendor.
+            // Only "service provider" is matched, so titles such as "Customer Service" are not
+            // classified as Vendor.
             if (titleLower.Contains("vendor") || 
                 titleLower.Contains("supplier") || 
                 titleLower.Contains("partner") ||
-                titleLower.Contains("service"))
+                titleLower.Contains("service provider"))
                 return "Vendor";
                 
             if (titleLower.Contains("intern") || 

@@ -159,8 +159,8 @@ namespace ADFastReporter.Services
 
             var titleLower = title.ToLower();
             
-            // The order of checks matters: "temp" is tested before the vendor keywords, and
-            // "service" matches many titles, so the first group that matches wins.
+            // The order of checks matters: "temp" is tested before the vendor keywords, so the
+            // first group that matches wins. Only "service provider" counts as a vendor title.
             if (titleLower.Contains("contractor") || 
                 titleLower.Contains("consultant") || 
                 titleLower.Contains("temp") ||
@@ -170,7 +170,7 @@ namespace ADFastReporter.Services
             if (titleLower.Contains("vendor") || 
                 titleLower.Contains("supplier") || 
                 titleLower.Contains("partner") ||
-                titleLower.Contains("service"))
+                titleLower.Contains("service provider"))
                 return "Vendor";
                 
             if (titleLower.Contains("intern") || 
