@@ -71,7 +71,10 @@ namespace ADFastReporter.Database
                     .HasConversion(
                         v => JsonSerializer.Serialize(v, jsonOptions),
                         s => JsonSerializer.Deserialize<List<Dictionary<int, object>>>(s, jsonOptions)!,
-                        ValueComparer.CreateDefault(typeof(List<Dictionary<int, object>>), true)
+                        new ValueComparer<List<Dictionary<int, object>>>(
+                            (a, b) => JsonSerializer.Serialize(a, jsonOptions) == JsonSerializer.Serialize(b, jsonOptions),
+                            v => JsonSerializer.Serialize(v, jsonOptions).GetHashCode(),
+                            v => JsonSerializer.Deserialize<List<Dictionary<int, object>>>(JsonSerializer.Serialize(v, jsonOptions), jsonOptions)!)
                     );
                 
                 // Severity and category are stored as their enum names, so renaming an enum member
