@@ -300,6 +300,11 @@ public partial class ConnectionDialogViewModel : DialogViewModelBase
             // Controller selection is switched on exactly when the connection already lists
             // controllers.
             UseSelectedDCs = EditorConnection.DomainControllers.Count > 0;
+            SelectedDCList.Clear();
+            foreach (var item in EditorConnection.DomainControllers)
+            {
+                SelectedDCList.Add(new DomainControllerItem(item.Name));
+            }
         }
         else
         {
