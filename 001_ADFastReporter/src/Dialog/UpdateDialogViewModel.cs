@@ -98,11 +98,15 @@ public class UpdateDialogViewModel : DialogViewModelBase
         client.DownloadFileCompleted -= OnDownloadComplete;
         if (e.Error != null)
         {
-            throw e.Error;
+            _log.LogError(e.Error, "Update download failed!");
+            IsInstalling = false;
+            CanInstall = true;
+            return;
         }
         else if (e.Cancelled)
         {
             System.Windows.Application.Current.Shutdown(1);
+            return;
         }
         Process.Start(new ProcessStartInfo((string)e.UserState, "/S")
         {
