@@ -47,6 +47,7 @@ public class GPOFieldProcessor : IFieldProcessor
                 DirectoryEntry GPOEntry;
                 foreach (string gpo in GPOs)
                 {
+                    if (string.IsNullOrWhiteSpace(gpo) || gpo.Length < 10) continue;
                     if (GPONameCache.ContainsKey(gpo))
                     {
                         gpoName = GPONameCache[gpo];
@@ -208,7 +209,7 @@ public class GPOFieldProcessor : IFieldProcessor
             using (DirectoryEntry conentry = new DirectoryEntry("LDAP://" + fieldParams.domainControllerName + "/rootDSE", fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Username, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Password, AuthenticationTypes.Secure))
             {
                 Configuration_NC_DN = Convert.ToString(conentry.Properties["configurationNamingContext"][0]);
-                using (DirectoryEntry siteEntry = new DirectoryEntry("LDAP://CN=Sites," + Configuration_NC_DN, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Username, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Password, AuthenticationTypes.Secure))
+                using (DirectoryEntry siteEntry = new DirectoryEntry("LDAP://" + fieldParams.domainControllerName + "/CN=Sites," + Configuration_NC_DN, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Username, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Password, AuthenticationTypes.Secure))
                 {
                     using (DirectorySearcher searcher = new DirectorySearcher(siteEntry))
                     {
@@ -220,12 +221,12 @@ public class GPOFieldProcessor : IFieldProcessor
                         {
                             foreach (SearchResult result in searchResultCollection)
                             {
-                                // Unlike the unit loader, this split has no length guard, so an
-                                // odd link entry throws and ends the load for all remaining sites.
+                                // Entries too short to hold a link are skipped.
                                 string[] GPOs = Convert.ToString(result.Properties["gPLink"][0]).Split(new char[] { ']', }, StringSplitOptions.RemoveEmptyEntries);
                                 List<string> gpoDns = new List<string>();
                                 foreach (string gpo in GPOs)
                                 {
+                                    if (string.IsNullOrWhiteSpace(gpo) || gpo.Length < 10) continue;
                                     gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
                                 }
                                 SiteGPOLinkCache.Add((string)result.Properties["distinguishedName"][0], gpoDns);
@@ -266,9 +267,8 @@ public class GPOFieldProcessor : IFieldProcessor
                         List<string> gpoDns = new List<string>();
                         foreach (string gpo in GPOs)
                         {
-                            // Entries too short to hold a link are skipped, but an entry of 3 to 9
-                            // characters still makes Substring(8) throw and ends the load.
-                            if (!string.IsNullOrWhiteSpace(gpo) && gpo.Length > 2)
+                            // Entries too short to hold a link are skipped.
+                            if (!string.IsNullOrWhiteSpace(gpo) && gpo.Length >= 10)
                             {
                                 gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
                             }
@@ -309,6 +309,7 @@ public class GPOFieldProcessor : IFieldProcessor
                         List<string> gpoDns = new List<string>();
                         foreach (string gpo in GPOs)
                         {
+                            if (string.IsNullOrWhiteSpace(gpo) || gpo.Length < 10) continue;
                             gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
                         }
                         // Domains are keyed by DNS name, which is reported as is without DN
