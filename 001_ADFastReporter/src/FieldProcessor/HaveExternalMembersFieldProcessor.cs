@@ -60,7 +60,7 @@ namespace ADFastReporter.FieldProcessor
                             using (DirectoryEntry objRootDSE = new DirectoryEntry(
                                 $"LDAP://{gcIp}/{memberDN.Replace("/", "\\/")}",
                                 connection.UseCurrentUser ? null : connection.Username,
-                                connection.UseCurrentUser ? null : connection.Password, AuthenticationTypes.ServerBind))
+                                connection.UseCurrentUser ? null : connection.Password, AuthenticationTypes.ServerBind | AuthenticationTypes.Secure))
                             {
                                 if (objRootDSE.SchemaClassName.ToLower().Equals("foreignsecurityprincipal"))
                                     return true;

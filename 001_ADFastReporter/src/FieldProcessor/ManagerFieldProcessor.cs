@@ -54,7 +54,7 @@ namespace ADFastReporter.FieldProcessor
         {
             return
            new DirectoryEntry($"LDAP://{fieldParams.domainControllerName}/{DN.Replace("/", "\\/")}",
-               fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Username, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Password, AuthenticationTypes.ServerBind);
+               fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Username, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Password, AuthenticationTypes.ServerBind | AuthenticationTypes.Secure);
         }
         /// <summary>
         /// Fetching the description also records the account type, so the type column of the same

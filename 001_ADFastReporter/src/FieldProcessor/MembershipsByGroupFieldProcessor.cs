@@ -62,7 +62,7 @@ namespace ADFastReporter.FieldProcessor
                             memberEntry.Username = fieldParams.connection.Username;
                             memberEntry.Password = fieldParams.connection.Password;
                         }
-                        memberEntry.AuthenticationType = AuthenticationTypes.ServerBind;
+                        memberEntry.AuthenticationType = AuthenticationTypes.ServerBind | AuthenticationTypes.Secure;
                         if (memberEntry.Properties.Contains("groupType"))
                         {
                             var ret = Convert.ToInt64(memberEntry.Properties["groupType"][0]);
