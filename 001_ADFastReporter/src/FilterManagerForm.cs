@@ -917,6 +917,8 @@ namespace ADFastReporter
                 }
 
                 //add value controls
+                // Non-date value controls depend only on the field, so existing ones are kept.
+                if (valueControls && !ReportField.UseDateControls(fieldObj.DataType)) return;
                 if (ReportField.UseTextBoxControls(fieldObj.DataType))
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateTextBox());
