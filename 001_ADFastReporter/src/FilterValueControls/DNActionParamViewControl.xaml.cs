@@ -118,6 +118,7 @@ public partial class DNActionParamViewModel(
     {
         // Set on the UI thread before the search starts, so the busy state shows at once.
         this.IsSearching = true;
+        this.ErrorMessage = null;
         // The directory search runs on a pool thread. The continuation runs on the UI thread
         // through the captured synchronization context, so the dialog and bound properties are
         // touched there.
@@ -240,8 +241,7 @@ public partial class DNActionParamViewModel(
                 // caps how many matches come back.
                 adSearcher.PageSize = 1000;
                 adSearcher.PropertiesToLoad.AddRange(new[] { "cn", "distinguishedName", "description" });
-                // Types without a branch below, such as BaseType.Contacts, keep this filter and
-                // match every object class.
+                // Types without a branch below keep this filter and match every object class.
                 string typeSearchFilter = "(objectClass=*)";
                 if (this.SelectedBaseType == BaseType.User)
                 {
@@ -256,6 +256,10 @@ public partial class DNActionParamViewModel(
                 else if (this.SelectedBaseType == BaseType.Group)
                 {
                     typeSearchFilter = "(objectCategory=group)";
+                }
+                else if (this.SelectedBaseType == BaseType.Contacts)
+                {
+                    typeSearchFilter = "(objectClass=contact)";
                 }
                 else if (this.SelectedBaseType == BaseType.Special1)
                 {
