@@ -109,7 +109,7 @@ public class CmdRunnerTests : IDisposable
         {
             t.SaveInDB = true;
             t.ExportToFile = true; t.ExportFormat = ExportFormats.CSV; t.ExportPath = dir; t.FileNameMask = "%REPORT_NAME%_%TOTAL%";
-            t.SendEmail = true; t.EmailFormat = EmailFormats.SEND_TEXT; t.EmailTo = "admin@adfr.test";
+            t.SendEmail = true; t.EmailFormat = EmailFormats.SEND_TEXT; t.EmailTo = "admin@adfr.test"; t.EmailCC = "audit@adfr.test;hr@adfr.test";
         });
 
         Assert.Equal(App.EXIT_OK, app.RunTask(app.LoadTask(task.Id), Pass));
@@ -121,6 +121,7 @@ public class CmdRunnerTests : IDisposable
 
         string message = mail.Result;
         Assert.Contains("Subject: 'Disabled users' report results", message);
+        Assert.Contains("Cc: audit@adfr.test, hr@adfr.test", message);
         Assert.Contains("Total record count: 3", message);
         Assert.Contains("Logon Name (pre-Windows 2000): krbtgt", message);
 

@@ -24,8 +24,14 @@ namespace ADFastReporter.Models
 
             if (!string.IsNullOrWhiteSpace(emailCC))
             {
-                // The copy field is parsed as one single address and is not split on ';'.
-                mimeMessage.Cc.Add(MailboxAddress.Parse(emailCC));
+                // The copy field is split on ';' like the To field.
+                foreach (string email in emailCC.Split(';'))
+                {
+                    if (!string.IsNullOrWhiteSpace(email))
+                    {
+                        mimeMessage.Cc.Add(MailboxAddress.Parse(email.Trim()));
+                    }
+                }
             }
 
             mimeMessage.Subject = subject;
@@ -59,7 +65,7 @@ namespace ADFastReporter.Models
             {
                 SecureSocketOptions secureSocketOptions = SecureSocketOptions.None;
                 if (settings.SSL)
-                    secureSocketOptions = settings.Port == 465 ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.StartTlsWhenAvailable;
+                    secureSocketOptions = settings.Port == 465 ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.StartTls;
 
                 smtpClient.Connect(settings.SMTPAddress, settings.Port, secureSocketOptions);
 
