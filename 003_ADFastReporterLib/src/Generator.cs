@@ -1374,7 +1374,7 @@ namespace ADFastReporterLib
               return true;
           case (int)ReportField.DataTypes.CtxBranchRepairURLBool:
             if (value.Properties.Contains(field.Name))
-              return Convert.ToString(value.Properties[field.Name][0]).Equals("{26491CFC-9E50-4857-861B-0CB8DF22B5D7}");
+              return !Convert.ToString(value.Properties[field.Name][0]).Equals("{26491CFC-9E50-4857-861B-0CB8DF22B5D7}");
             else
               return true;
           case (int)ReportField.DataTypes.ListDN:

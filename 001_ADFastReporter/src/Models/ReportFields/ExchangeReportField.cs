@@ -90,7 +90,7 @@ namespace ADFastReporter.Models.ReportFields
                     {
                         // An exact, case-sensitive string comparison with a fixed GUID. Braces and
                         // letter case must match.
-                        return Convert.ToString(value.Properties[field.Name][0]).Equals("{26491CFC-9E50-4857-861B-0CB8DF22B5D7}");
+                        return !Convert.ToString(value.Properties[field.Name][0]).Equals("{26491CFC-9E50-4857-861B-0CB8DF22B5D7}");
                     }
                     // A missing attribute gives true.
                     return true;
