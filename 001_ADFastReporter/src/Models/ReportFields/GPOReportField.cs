@@ -39,6 +39,10 @@ namespace ADFastReporter.Models.ReportFields
                     string gponame = "";
                     foreach (string x in Convert.ToString(value.Properties[field.Name][0]).Split(new char[] { ']' }, StringSplitOptions.RemoveEmptyEntries))
                     {
+                        if (String.IsNullOrWhiteSpace(x))
+                        {
+                            continue;
+                        }
                         if (GPONameCache.ContainsKey(x))
                         {
                             gponame = GPONameCache[x];
@@ -216,7 +220,7 @@ namespace ADFastReporter.Models.ReportFields
                     // Sites live under the configuration naming context, which is read from
                     // rootDSE on the chosen domain controller.
                     configurationNC = Convert.ToString(rootDSE.Properties["configurationNamingContext"][0]);
-                    using (var sitesEntry = new DirectoryEntry("LDAP://CN=Sites," + configurationNC,
+                    using (var sitesEntry = new DirectoryEntry("LDAP://" + fieldParams.domainControllerName + "/CN=Sites," + configurationNC,
                         fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Username, fieldParams.connection.UseCurrentUser ? null : fieldParams.connection.Password, AuthenticationTypes.Secure))
                     {
                         using (var sitesSearcher = new DirectorySearcher(sitesEntry))
@@ -322,7 +326,7 @@ namespace ADFastReporter.Models.ReportFields
                 {
                     using (var domainEntry = domain.GetDirectoryEntry())
                     {
-                        if (domainEntry.Properties["gPLink"] != null)
+                        if (domainEntry.Properties.Contains("gPLink"))
                         {
                             var gplinkValue = Convert.ToString(domainEntry.Properties["gPLink"][0]).Split(new char[] { ']' }, StringSplitOptions.RemoveEmptyEntries);
                             var lstGPOs = new List<string>();
