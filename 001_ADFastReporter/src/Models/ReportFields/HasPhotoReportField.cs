@@ -7,7 +7,7 @@ namespace ADFastReporter.Models.ReportFields
     {
         public static object GetValue(BaseReportField field, SearchResult value, FieldParams fieldParams)
         {
-            return value.Properties[field.Name] != null;
+            return value.Properties[field.Name].Count > 0;
         }
     }
 }
