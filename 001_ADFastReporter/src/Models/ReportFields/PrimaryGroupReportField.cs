@@ -15,15 +15,15 @@ namespace ADFastReporter.Models.ReportFields {
                         return string.Empty;
                     }
                 case FieldDataTypes.IS_DC:
-                    int isDC = Convert.ToInt32(value.Properties[field.Name][0]);
+                    int isDC = value.Properties.Contains(field.Name) ? Convert.ToInt32(value.Properties[field.Name][0]) : 0;
                     // These are compared with the well-known relative IDs 516 and 521 for
                     // domain-controller groups; 513 and 514 are the domain users and guests
                     // groups.
                     return isDC == 516 || isDC == 521;
                 case FieldDataTypes.IS_DOMAIN_USER:
-                    return Convert.ToInt32(value.Properties[field.Name][0]) == 513;
+                    return value.Properties.Contains(field.Name) && Convert.ToInt32(value.Properties[field.Name][0]) == 513;
                 case FieldDataTypes.IS_DOMAIN_GUEST:
-                    return Convert.ToInt32(value.Properties[field.Name][0]) == 514;
+                    return value.Properties.Contains(field.Name) && Convert.ToInt32(value.Properties[field.Name][0]) == 514;
                 default:
                     throw new ArgumentException("Unknown data type for PrimaryGroupReportField field. DataType = " + field.DataType.ToString());
             }
