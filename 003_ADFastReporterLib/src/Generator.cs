@@ -1418,6 +1418,8 @@ namespace ADFastReporterLib
                   // for every record.
                   if (maxPwdAge == TimeSpan.MinValue)
                     maxPwdAge = GetMaxPasswordAge();
+                  if (maxPwdAge == TimeSpan.MinValue)
+                    return "";
 
                   return pwdLastLocal.Add(maxPwdAge);
                 }
@@ -1981,8 +1983,8 @@ namespace ADFastReporterLib
         
 
         // The domain stores maxPwdAge as negative ticks, and Duration() makes it positive so that
-        // Add moves forward. A missing value stays MinValue, whose Duration() would overflow.
-        return maxPwd.Duration();
+        // Add moves forward. A missing or never-expiring value stays MinValue.
+        return maxPwd == TimeSpan.MinValue ? maxPwd : maxPwd.Duration();
       }
     }
 

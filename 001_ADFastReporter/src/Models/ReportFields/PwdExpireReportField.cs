@@ -32,6 +32,9 @@ namespace ADFastReporter.Models.ReportFields {
                         if (maxPasswordAge == TimeSpan.MinValue) {
                             maxPasswordAge = GetMaxPasswordAge(fieldParams.rootEntry);
                         }
+                        if (maxPasswordAge == TimeSpan.MinValue) {
+                            return "";
+                        }
                         return pwdSet.Add(maxPasswordAge);
                     }
                 }
@@ -40,10 +43,9 @@ namespace ADFastReporter.Models.ReportFields {
         }
 
         private static TimeSpan GetMaxPasswordAge(System.DirectoryServices.DirectoryEntry rootEntry) {
-            // Disposes rootEntry, which comes from the shared field params.
-            using (rootEntry) {
-                var searcher = new DirectorySearcher(rootEntry,
-                    "(objectClass=*)", null, SearchScope.Base);
+            // rootEntry comes from the shared field params and is left open for later lookups.
+            using (var searcher = new DirectorySearcher(rootEntry,
+                    "(objectClass=*)", null, SearchScope.Base)) {
                 SearchResult results = searcher.FindOne();
                 TimeSpan maxPwdAge = TimeSpan.MinValue;
                 if (results.Properties.Contains("maxPwdAge")) {
@@ -51,7 +53,7 @@ namespace ADFastReporter.Models.ReportFields {
                 }
                 // maxPwdAge is stored as a negative interval, so Duration makes it positive before
                 // it is added.
-                return maxPwdAge.Duration();
+                return maxPwdAge == TimeSpan.MinValue ? maxPwdAge : maxPwdAge.Duration();
             }
         }
 
