@@ -129,11 +129,10 @@ namespace ADFastReporter.Models.ReportFields
         /// </summary>
         private static TimeSpan GetLockoutDuration(DirectoryEntry rootEntry)
         {
-            // The using block disposes the caller's rootEntry, so that entry must not be used
-            // again after this call.
-            using (rootEntry)
+            // The using block disposes only the searcher, so the caller's rootEntry stays usable
+            // after this call.
+            using (var ds = new DirectorySearcher(rootEntry, "(objectClass=*)", null, SearchScope.Base))
             {
-                var ds = new DirectorySearcher(rootEntry, "(objectClass=*)", null, SearchScope.Base);
                 var sr = ds.FindOne();
                 var ts = TimeSpan.MinValue;
 
