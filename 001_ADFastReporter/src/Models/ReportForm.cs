@@ -8,7 +8,7 @@ namespace ADFastReporter.Models;
 public partial class ReportForm : ObservableValidator
 {
     [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(Fields))]
+    [NotifyPropertyChangedFor(nameof(FieldsFilteredList))]
     [Required(ErrorMessage = ValidationErrorMessages.FormRequiredValue)]
     [CustomValidation(typeof(ReportForm), nameof(ValidateReportTypeSelection))]
     private int _reportType;
