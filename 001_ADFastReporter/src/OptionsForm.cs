@@ -78,8 +78,8 @@ namespace ADFastReporter
                     Options.SMTPServerPort = smtpPortTextBox.Text;
                     Options.SMTPServerUseSSL = sslCheckBox.Checked;
                     Options.SMTPEmailFrom = mailFromTextBox.Text;
-                    Options.SMTPUserName = smtpUserTextBox.Text;
-                    Options.SMTPUserPass = smtpPassTextBox.Text;
+                    Options.SMTPUserName = reqAuthCheckBox.Checked ? smtpUserTextBox.Text : string.Empty;
+                    Options.SMTPUserPass = reqAuthCheckBox.Checked ? smtpPassTextBox.Text : string.Empty;
                     Options.SMTPDefaultEmailRecipient = defaultEmailTextBox.Text;
                 }
                 else
