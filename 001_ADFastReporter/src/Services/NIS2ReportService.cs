@@ -42,7 +42,7 @@ namespace ADFastReporter.Services
                 {
                     UserPrincipalName = account.UserPrincipalName,
                     DisplayName = account.DisplayName,
-                    EmployeeType = ClassifyEmployeeType(account.EmployeeType, account.ExtensionAttribute1),
+                    EmployeeType = ClassifyEmployeeType(account.Title, account.ExtensionAttribute1),
                     DaysSinceLastLogon = CalculateDaysSinceLastLogon(account.LastLogonTimestamp),
                     HasPrivilegedAccess = IsPrivilegedAccount(account.MemberOf),
                     AccessReviewRequired = RequiresAccessReview(account),
@@ -152,7 +152,7 @@ namespace ADFastReporter.Services
         /// </summary>
         private string ClassifyEmployeeType(string title, string extensionAttribute1)
         {
-            // The title argument receives EmployeeType at the call site; a null or empty value
+            // The title argument receives the account's Title at the call site; a null or empty value
             // yields "Unknown" before the extension attribute is checked.
             if (string.IsNullOrEmpty(title))
                 return "Unknown";
