@@ -500,10 +500,17 @@ namespace ADFastReporter.ViewModels
             WebClient wc = (WebClient)sender;
             wc.DownloadProgressChanged -= OnDownloadProgressChanged;
             wc.DownloadFileCompleted -= OnDownloadComplete;
-            if (e.Error != null) throw e.Error;
+            if (e.Error != null)
+            {
+                _log.LogError(e.Error, "Update download failed!");
+                IsInstalling = false;
+                CanInstall = true;
+                return;
+            }
             if (e.Cancelled)
             {
                 Application.Current.Shutdown(1);
+                return;
             }
             ProcessStartInfo processStartInfo = new ProcessStartInfo((string)e.UserState, "/S")
             {
