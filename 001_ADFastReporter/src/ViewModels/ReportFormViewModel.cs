@@ -195,6 +195,7 @@ namespace ADFastReporter.ViewModels
                                 NewReportForm.RootFilterGroup.Criterias.Add(
                                      new FilterCriteria
                                      {
+                                         ParentFilterGroup = rGroup,
                                          SubFilterGroup = ClongGroup(criteria.SubFilterGroup)
                                      });
                             }
@@ -203,6 +204,7 @@ namespace ADFastReporter.ViewModels
                                 NewReportForm.RootFilterGroup.Criterias.Add(
                                      new FilterCriteria
                                      {
+                                         ParentFilterGroup = rGroup,
                                          Field = FieldList.FirstOrDefault(x => x.Id == criteria.FieldId),
                                          Operation = criteria.Operation,
                                          Value = criteria.Value
@@ -233,6 +235,7 @@ namespace ADFastReporter.ViewModels
                         newFilterGroup.Criterias.Add(
                              new FilterCriteria
                              {
+                                 ParentFilterGroup = newFilterGroup,
                                  SubFilterGroup = ClongGroup(criteria.SubFilterGroup)
                              });
                     }
@@ -241,6 +244,7 @@ namespace ADFastReporter.ViewModels
                         newFilterGroup.Criterias.Add(
                              new FilterCriteria
                              {
+                                 ParentFilterGroup = newFilterGroup,
                                  Field = FieldList.FirstOrDefault(x => x.Id == criteria.FieldId),
                                  Operation = criteria.Operation,
                                  Value = criteria.Value
