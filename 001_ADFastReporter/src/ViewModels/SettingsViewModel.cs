@@ -682,9 +682,14 @@ namespace ADFastReporter.ViewModels
         {
             var params_email = new ADFastReporter.Models.EmailHelper.EmailSettings();
             params_email.SMTPAddress = SMTPServer;
-            // SMTPServerPort must hold an integer here. Empty or non-numeric text makes int.Parse
-            // throw before the dialog opens.
-            params_email.Port = int.Parse(SMTPServerPort);
+            // SMTPServerPort must hold an integer here. Empty or non-numeric text shows an error
+            // and the dialog does not open.
+            if (!int.TryParse(SMTPServerPort, out int port))
+            {
+                _ = System.Windows.MessageBox.Show("The SMTP server port must be a number.", "Test message failed", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            params_email.Port = port;
             params_email.SSL = SMTPServerUseSSL;
             params_email.Username = SMTPUserName;
             params_email.PasswordCrypted = SMTPUserPass;
