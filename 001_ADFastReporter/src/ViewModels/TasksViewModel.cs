@@ -335,7 +335,7 @@ namespace ADFastReporter.ViewModels
         [RelayCommand]
         void CopyCmdLine()
         {
-            string cmdLineText = SelectedTaskDefinition.CommandLine;
+            string cmdLineText = SelectedTaskDefinition?.CommandLine;
             // An empty or null command line leaves the clipboard unchanged.
             if (!string.IsNullOrEmpty(cmdLineText))
             {
