@@ -111,6 +111,7 @@ namespace Syncfusion.Windows.Shared
 {
     public enum DateTimePattern
     {
-        ShortDate
+        ShortDate,
+        CustomPattern
     }
 }

@@ -128,7 +128,7 @@ namespace ADFastReporter.Views.SubViews
                     // Pattern selects the custom pattern, which joins the current UI culture's
                     // short date and short time patterns, so the time of day is shown as well as
                     // the date.
-                    resultGrid.Columns.Add(new GridDateTimeColumn() { MappingName = "[" + reportField.Id + "]", HeaderText = reportField.DisplayName, Pattern = DateTimePattern.ShortDate, CustomPattern = CultureInfo.CurrentUICulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentUICulture.DateTimeFormat.ShortTimePattern, UseBindingValue = true });
+                    resultGrid.Columns.Add(new GridDateTimeColumn() { MappingName = "[" + reportField.Id + "]", HeaderText = reportField.DisplayName, Pattern = DateTimePattern.CustomPattern, CustomPattern = CultureInfo.CurrentUICulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentUICulture.DateTimeFormat.ShortTimePattern, UseBindingValue = true });
                 }
                 else if (type == typeof(int))
                 {
