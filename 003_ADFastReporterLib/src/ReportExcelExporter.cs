@@ -72,10 +72,10 @@ namespace ADFastReporterLib
                                      {
                                          valLength = value.Length - iValue;
                                      }
-                                     sl.SetCellValue(iRow2 + 2 + cellOffSet, iCol + 1, value.Substring(iValue, valLength));
+                                     sl.SetCellValue(iRow + 2 + iValue / 7000, iCol + 1, value.Substring(iValue, valLength));
                                      // Each full 7000-character piece moves the next piece down
                                      // one row, and this includes a final piece of exactly 7000.
-                                     if (valLength == 7000) // add new line
+                                     if (valLength == 7000 && iRow + 1 + iValue / 7000 > iRow2 + cellOffSet) // add new line
                                      {                                         
                                          cellOffSet++;
                                      }

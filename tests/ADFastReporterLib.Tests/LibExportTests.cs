@@ -46,7 +46,8 @@ namespace ADFastReporterLib.Tests
         {
             string path = Path.Combine(folder, "report.xlsx");
             string longNote = new string('x', 7000) + "end";
-            Assert.True(new ReportExcelExporter(columns, Rows(new object[] { "Alice", longNote }, new object[] { "Bob", "short" }), path).Export());
+            Assert.True(new ReportExcelExporter(columns, Rows(new object[] { "Alice", longNote }, new object[] { "Bob", "short" },
+                new object[] { new string('y', 7000) + "y-end", new string('z', 7000) + "z-end" }), path).Export());
 
             using (XLWorkbook workbook = new XLWorkbook(path))
             {
@@ -56,6 +57,9 @@ namespace ADFastReporterLib.Tests
                 Assert.Equal(new string('x', 7000), sheet.Cell(2, 2).GetString());
                 Assert.Equal("end", sheet.Cell(3, 2).GetString());
                 Assert.Equal("Bob", sheet.Cell(4, 1).GetString());
+                // Two long values of one row both start on its first line.
+                Assert.Equal(new string('z', 7000), sheet.Cell(5, 2).GetString());
+                Assert.Equal("z-end", sheet.Cell(6, 2).GetString());
             }
         }
 
