@@ -1,3 +1,4 @@
+using ADFastReporter.Core;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
 using System;
@@ -16,7 +17,7 @@ namespace ADFastReporter.FieldProcessor
         {
             bool isPasswdNeverExpires = false;
             if (value.Properties.Contains("userAccountControl"))
-                isPasswdNeverExpires = (Convert.ToInt32(value.Properties["userAccountControl"][0]) & 65536) == 65536;
+                isPasswdNeverExpires = (Convert.ToInt32(value.Properties["userAccountControl"][0]) & (int)ADEnums.ADS_USER_FLAG_ENUM.ADS_UF_DONT_EXPIRE_PASSWD) == (int)ADEnums.ADS_USER_FLAG_ENUM.ADS_UF_DONT_EXPIRE_PASSWD;
 
             if (isPasswdNeverExpires)
                 return false;

@@ -25,9 +25,9 @@ public class PwdExpireFieldProcessor : IFieldProcessor
             return string.Empty;
         }
 
-        // 65536 is DONT_EXPIRE_PASSWD; such accounts have no expiry date.
+        // Accounts whose password never expires have no expiry date.
         if (value.Properties.Contains("userAccountControl") &&
-            (System.Convert.ToInt32(value.Properties["userAccountControl"][0]) & 65536) == 65536)
+            (System.Convert.ToInt32(value.Properties["userAccountControl"][0]) & (int)ADEnums.ADS_USER_FLAG_ENUM.ADS_UF_DONT_EXPIRE_PASSWD) == (int)ADEnums.ADS_USER_FLAG_ENUM.ADS_UF_DONT_EXPIRE_PASSWD)
             return "";
 
         // TimeSpan.MinValue: the domain sets no maximum password age, so no expiry date.

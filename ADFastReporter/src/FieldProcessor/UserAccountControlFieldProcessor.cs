@@ -135,7 +135,7 @@ public class UserAccountControlFieldProcessor : IFieldProcessor
                     return string.Empty;
 
                 return value.Properties.Contains(field.Name)
-                    ? (System.Convert.ToInt32(value.Properties[field.Name][0]) & 65536) == 65536
+                    ? (System.Convert.ToInt32(value.Properties[field.Name][0]) & (int)ADEnums.ADS_USER_FLAG_ENUM.ADS_UF_DONT_EXPIRE_PASSWD) == (int)ADEnums.ADS_USER_FLAG_ENUM.ADS_UF_DONT_EXPIRE_PASSWD
                     : false;
 
             case FieldDataTypes.SMARTCARD_REQUIRED:
