@@ -22,8 +22,7 @@ namespace ADFastReporter
         {
             get
             {
-                string server = string.Empty;
-                server = serverTextBox.Text;
+                string server = serverTextBox.Text;
 
                 // The domain is required only when the current domain is not used.
                 if (!useCurrentDomainCheckBox.Checked && string.IsNullOrEmpty(server))

@@ -48,7 +48,7 @@ namespace ADFastReporterLib
           using (SmtpClient smtpClient = new SmtpClient(settings.SMTPAddress, settings.Port))
           {
             if(!string.IsNullOrEmpty(settings.Username))
-              smtpClient.Credentials = (ICredentialsByHost) new NetworkCredential(settings.Username, settings.PasswordCrypted);
+              smtpClient.Credentials = new NetworkCredential(settings.Username, settings.PasswordCrypted);
             smtpClient.EnableSsl = settings.SSL;
             if (attachment != null)
             {

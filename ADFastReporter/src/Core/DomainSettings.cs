@@ -26,7 +26,7 @@ public class DomainSettings
 
         var lockoutDuration = TimeSpan.MinValue;
 
-        using (var clockSearcher = new DirectorySearcher(_rootEntry, "(objectClass=*)", (string[])null, SearchScope.Base))
+        using (var clockSearcher = new DirectorySearcher(_rootEntry, "(objectClass=*)", null, SearchScope.Base))
         {
             var clock = clockSearcher.FindOne();
 

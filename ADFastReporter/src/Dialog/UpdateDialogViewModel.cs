@@ -81,8 +81,7 @@ public class UpdateDialogViewModel : DialogViewModelBase
     {
         CanInstall = false;
         IsInstalling = true;
-        string installerFilename = string.Empty;
-        installerFilename = "ADFastReporter_" + VersionText + ".exe";
+        string installerFilename = "ADFastReporter_" + VersionText + ".exe";
         Uri downloadUri = new Uri("https://downloads.example/download/" + installerFilename);
         string installerDestination = Path.Combine(Path.GetTempPath(), installerFilename);
         WebClient webClient = new WebClient();

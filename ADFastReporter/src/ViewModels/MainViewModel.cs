@@ -485,8 +485,7 @@ namespace ADFastReporter.ViewModels
         {
             CanInstall = false;
             IsInstalling = true;
-            string downloadLinkUrl = string.Empty;
-            downloadLinkUrl = "ADFastReporter_" + UpdateVersion + ".exe";
+            string downloadLinkUrl = "ADFastReporter_" + UpdateVersion + ".exe";
             Uri downloadLink = new Uri("https://www.product-site.example/download/" + downloadLinkUrl);
             string tempPath = Path.Combine(Path.GetTempPath(), downloadLinkUrl);
             WebClient wc = new WebClient();
