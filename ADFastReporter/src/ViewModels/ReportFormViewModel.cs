@@ -196,7 +196,7 @@ namespace ADFastReporter.ViewModels
                                      new FilterCriteria
                                      {
                                          ParentFilterGroup = rGroup,
-                                         SubFilterGroup = ClongGroup(criteria.SubFilterGroup)
+                                         SubFilterGroup = CloneGroup(criteria.SubFilterGroup)
                                      });
                             }
                             else
@@ -223,7 +223,7 @@ namespace ADFastReporter.ViewModels
             }
 
             //Deep copy of a filter group with its criterias and sub groups
-            FilterGroup ClongGroup(FilterGroup oldSubFilterGroup)
+            FilterGroup CloneGroup(FilterGroup oldSubFilterGroup)
             {
                 FilterGroup newFilterGroup = new FilterGroup();
                 newFilterGroup.Condition = oldSubFilterGroup.Condition;
@@ -236,7 +236,7 @@ namespace ADFastReporter.ViewModels
                              new FilterCriteria
                              {
                                  ParentFilterGroup = newFilterGroup,
-                                 SubFilterGroup = ClongGroup(criteria.SubFilterGroup)
+                                 SubFilterGroup = CloneGroup(criteria.SubFilterGroup)
                              });
                     }
                     else
