@@ -841,18 +841,18 @@ namespace ADFastReporterLib
 
           if (isEmpty)
           {
-            // This relies on the Ctx...Permition data types forming one contiguous numeric range
+            // This relies on the OWA to MAPI enabled data types forming one contiguous numeric range
             // in the enum. Reordering those values changes which fields default to true.
-            if ((field.DataType >= (int)ReportField.DataTypes.CtxConnectionPermitionBool
-              && field.DataType <= (int)ReportField.DataTypes.CtxRpcConnectionPermitionBool)
-              || field.DataType == (int)ReportField.DataTypes.LyncServerPoolAssignmentStatus
-              || field.DataType == (int)ReportField.DataTypes.AccountEnabledBool
-              || field.DataType == (int)ReportField.DataTypes.CtxBranchRepairURLBool)
+            if ((field.DataType >= (int)ReportField.DataTypes.OwaEnabledBool
+              && field.DataType <= (int)ReportField.DataTypes.MapiEnabledBool)
+              || field.DataType == (int)ReportField.DataTypes.AccountNeverExpiresBool
+              || field.DataType == (int)ReportField.DataTypes.OmaEnabledBool
+              || field.DataType == (int)ReportField.DataTypes.EmailAddressPolicyEnabledBool)
               return true;
-            else if (field.DataType == (int)ReportField.DataTypes.GPOFileSystemBool
-              || field.DataType == (int)ReportField.DataTypes.GPOFileSystemIsDefaultBool
+            else if (field.DataType == (int)ReportField.DataTypes.HasPhotoBool
+              || field.DataType == (int)ReportField.DataTypes.HasLinkedGPOBool
               || field.DataType == (int)ReportField.DataTypes.LockoutTime
-              || field.DataType == (int)ReportField.DataTypes.GPONotLinkedBool
+              || field.DataType == (int)ReportField.DataTypes.HasGroupMembershipsBool
               || field.DataType == (int)ReportField.DataTypes.PasswordChangeRequiredBool)
               return false;
             else if (field.DataType == (int)ReportField.DataTypes.CtxNPSNetworkPolicyAccessBool)
@@ -944,8 +944,7 @@ namespace ADFastReporterLib
 
               return tempSting;
             }
-          //  SortedSet
-          case (int)ReportField.DataTypes.SortedSet:
+          case (int)ReportField.DataTypes.ObjectClassList:
             {
               List<string> List = new List<string>();
               foreach (object obj in value.Properties[field.Name])
@@ -978,7 +977,7 @@ namespace ADFastReporterLib
           //  GPOState
           case (int)ReportField.DataTypes.GPOState:
             return ReportField.GetGPOState(Convert.ToInt32(value.Properties[field.Name][0]));
-          case (int)ReportField.DataTypes.AccountDisabledBool:
+          case (int)ReportField.DataTypes.LogonScriptBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -986,7 +985,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 1) == 1;
             else
               return false;
-          case (int)ReportField.DataTypes.PasswordNotRequiredBool:
+          case (int)ReportField.DataTypes.DisabledAccountBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -994,7 +993,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 2) == 2;
             else
               return false;
-          case (int)ReportField.DataTypes.LockedOutBool:
+          case (int)ReportField.DataTypes.HomeDirRequiredBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1026,7 +1025,7 @@ namespace ADFastReporterLib
             // Locked means the lockout time plus the domain duration is still in the future. For
             // example, locked at 10:00 with a 30-minute duration is locked until 10:30.
             return (timer4.Add(lockoutDuration) > DateTime.Now);
-          case (int)ReportField.DataTypes.PasswordNotExpiredBool:
+          case (int)ReportField.DataTypes.NoPasswordRequiredBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1050,7 +1049,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 128) == 128;
             else
               return false;
-          case (int)ReportField.DataTypes.SmartCardRequiredBool:
+          case (int)ReportField.DataTypes.TempDuplicateAccountBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1058,7 +1057,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 256) == 256;
             else
               return false;
-          case (int)ReportField.DataTypes.NormalAccountBool:
+          case (int)ReportField.DataTypes.InterdomainTrustAccountBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1090,7 +1089,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 65536) == 65536;
             else
               return false;
-          case (int)ReportField.DataTypes.TrustedForDelegationBool:
+          case (int)ReportField.DataTypes.SmartcardLogonRequiredBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1114,7 +1113,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 1048576) == 1048576;
             else
               return false;
-          case (int)ReportField.DataTypes.TrustedToAuthenticationForDelegationBool:
+          case (int)ReportField.DataTypes.KerberosDESOnlyBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1122,7 +1121,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 2097152) == 2097152;
             else
               return false;
-          case (int)ReportField.DataTypes.UseDESKeyOnlyBool:
+          case (int)ReportField.DataTypes.PreAuthNotRequiredBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1130,7 +1129,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 4194304) == 4194304;
             else
               return false;
-          case (int)ReportField.DataTypes.DoNotRequirePreAuthBool:
+          case (int)ReportField.DataTypes.ExpiredPasswordBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1138,7 +1137,7 @@ namespace ADFastReporterLib
               return (Convert.ToInt32(value.Properties[field.Name][0]) & 8388608) == 8388608;
             else
               return false;
-          case (int)ReportField.DataTypes.PasswordExpiredBool:
+          case (int)ReportField.DataTypes.TrustedToAuthForDelegationBool:
             if (IsDeleted(value))
               return string.Empty;
 
@@ -1154,7 +1153,7 @@ namespace ADFastReporterLib
             return GetBadPwdTime(value, record);
           case (int)ReportField.DataTypes.BadPasswordCount:
             return GetBadPWDCount(value, record);
-          case (int)ReportField.DataTypes.HMCBool:
+          case (int)ReportField.DataTypes.HasExternalMembersBool:
             if (IsDeleted(value))
               return false;
 
@@ -1326,7 +1325,7 @@ namespace ADFastReporterLib
 
             return "Unknown";
 
-          case (int)ReportField.DataTypes.CtxConnectionPermitionBool:
+          case (int)ReportField.DataTypes.OwaEnabledBool:
             {
               string tempData = "";
               foreach (object obj in value.Properties[field.Name])
@@ -1336,7 +1335,7 @@ namespace ADFastReporterLib
               // when the disabled marker for that protocol appears in it.
               return !tempData.Contains("OWA§0");
             }
-          case (int)ReportField.DataTypes.CtxPop3ConnectionPermitionBool:
+          case (int)ReportField.DataTypes.Imap4EnabledBool:
             {
               string tempData = "";
               foreach (object obj in value.Properties[field.Name])
@@ -1344,7 +1343,7 @@ namespace ADFastReporterLib
 
               return !tempData.Contains("IMAP4§0");
             }
-          case (int)ReportField.DataTypes.CtxImapConnectionPermitionBool:
+          case (int)ReportField.DataTypes.Pop3EnabledBool:
             {
               string tempData = "";
               foreach (object obj in value.Properties[field.Name])
@@ -1352,7 +1351,7 @@ namespace ADFastReporterLib
 
               return !tempData.Contains("POP3§0");
             }
-          case (int)ReportField.DataTypes.CtxRpcConnectionPermitionBool:
+          case (int)ReportField.DataTypes.MapiEnabledBool:
             {
               string tempData = "";
               foreach (object obj in value.Properties[field.Name])
@@ -1360,7 +1359,7 @@ namespace ADFastReporterLib
 
               return !tempData.Contains("MAPI§0");
             }
-          case (int)ReportField.DataTypes.AccountEnabledBool:
+          case (int)ReportField.DataTypes.OmaEnabledBool:
             if (value.Properties.Contains(field.Name))
             {
               int tempData = Convert.ToInt32(value.Properties[field.Name][0]);
@@ -1372,15 +1371,15 @@ namespace ADFastReporterLib
             }
             else
               return true;
-          case (int)ReportField.DataTypes.CtxBranchRepairURLBool:
+          case (int)ReportField.DataTypes.EmailAddressPolicyEnabledBool:
             if (value.Properties.Contains(field.Name))
               return !Convert.ToString(value.Properties[field.Name][0]).Equals("{26491CFC-9E50-4857-861B-0CB8DF22B5D7}");
             else
               return true;
           case (int)ReportField.DataTypes.ListDN:
-          case (int)ReportField.DataTypes.CtxWorkDirFromAttributeDN:
+          case (int)ReportField.DataTypes.ExchHomeServerDN:
             return ADHelper.ProcessDN(Convert.ToString(value.Properties[field.Name][0]), DNFormat); ;
-          case (int)ReportField.DataTypes.CtxWorkDirDateFromAttributeDateTime:
+          case (int)ReportField.DataTypes.PasswordExpiryDateTime:
             // On forests at the level checked in Generate, the attribute is read directly.
             // Otherwise, or when it is absent, the value is derived from pwdLastSet plus the
             // domain maxPwdAge, blank when the value's 65536 bit is set.
@@ -1427,7 +1426,7 @@ namespace ADFastReporterLib
             }
 
             return "";
-          case (int)ReportField.DataTypes.CtxWorkDirectoryTimeRemainDateTime:
+          case (int)ReportField.DataTypes.AccountExpiresInText:
             {
               long lngValue = (long)value.Properties[field.Name][0];
 
@@ -1462,7 +1461,7 @@ namespace ADFastReporterLib
 
               return "";
             }
-          case (int)ReportField.DataTypes.CtxWorkDirectoryWarningDateTime:
+          case (int)ReportField.DataTypes.AccountExpiresDateTime:
             {
               long lngValue = (long)value.Properties[field.Name][0];
 
@@ -1476,9 +1475,9 @@ namespace ADFastReporterLib
 
               return "";
             }
-          case (int)ReportField.DataTypes.GPOFileSystemBool:
+          case (int)ReportField.DataTypes.HasPhotoBool:
             return value.Properties[field.Name] != null;
-          case (int)ReportField.DataTypes.GPOFileSystemIsDefaultBool:
+          case (int)ReportField.DataTypes.HasLinkedGPOBool:
             return Convert.ToString(value.Properties[field.Name][0]).IndexOf("[") > -1;
           case (int)ReportField.DataTypes.gPLink:
             StringBuilder gpoNameList = new StringBuilder();
@@ -1559,23 +1558,23 @@ namespace ADFastReporterLib
             }
             else
               return false;
-          case (int)ReportField.DataTypes.TrustShipsIPsBool:
+          case (int)ReportField.DataTypes.IsDomainControllerBool:
             int trust = Convert.ToInt32(value.Properties[field.Name][0]);
             return trust == 516 || trust == 521;
-          case (int)ReportField.DataTypes.TrustOnlySIDsBool:
+          case (int)ReportField.DataTypes.IsDomainUserBool:
             return Convert.ToInt32(value.Properties[field.Name][0]) == 513;
-          case (int)ReportField.DataTypes.TrustConfirmedBool:
+          case (int)ReportField.DataTypes.IsDomainGuestBool:
             return Convert.ToInt32(value.Properties[field.Name][0]) == 514;
           case (int)ReportField.DataTypes.MemberOfGroupCount:
             return IsDeleted(value) ? 0 : GetDirectMemberOf(value, field, directoryEntry, record).Count;
-          case (int)ReportField.DataTypes.GPONotLinkedBool:
+          case (int)ReportField.DataTypes.HasGroupMembershipsBool:
             return value.Properties[field.Name].Count > 0;
           case (int)ReportField.DataTypes.ProtectedFromDeletionBool:
             if (IsDeleted(value))
               return false;
             else
               return GetProtectedFromDeletion(value);
-          case (int)ReportField.DataTypes.LyncServerPoolAssignmentStatus:
+          case (int)ReportField.DataTypes.AccountNeverExpiresBool:
 
             long lngVal = Convert.ToInt64(value.Properties[field.Name][0]);
 
@@ -1657,7 +1656,7 @@ namespace ADFastReporterLib
               return parentName;
             }
             return "";
-          case (int)ReportField.DataTypes.ExchMailboxDisabledBool:
+          case (int)ReportField.DataTypes.AcceptMessagesFromEveryoneBool:
             bool authorityOK = false;
             bool authorityBAD = false;
             if (value.Properties.Contains("authOrig"))

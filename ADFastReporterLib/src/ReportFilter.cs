@@ -288,7 +288,7 @@ namespace ADFastReporterLib
             String fieldName = this.Field.Name;
 
             // User account control flags
-            if (this.Field.DataType >= (byte)ReportField.FieldType.UserAccountControl &&
+            if (this.Field.DataType >= (byte)ReportField.FieldType.LogonScript &&
                 this.Field.DataType <= (byte)ReportField.FieldType.TrustedToAuthForDelegation)
             {
                 String flagFilter = "";
@@ -297,7 +297,7 @@ namespace ADFastReporterLib
                 {
                     // Each case tests one bit of the field's attribute with the bitwise matching
                     // rule.
-                    case (byte)ReportField.FieldType.UserAccountControl:   /* Unknown Flags */
+                    case (byte)ReportField.FieldType.LogonScript:
                         flagFilter = "(" + fieldName + bitwiseCompare + "=" + Convert.ToInt32(ReportField.UserAccountControl.SCRIPT) + ")";
                         break;
                     case (byte)ReportField.FieldType.AccountDisabled:
@@ -393,13 +393,13 @@ namespace ADFastReporterLib
                     else
                         return "(!(primaryGroupId=513))";
 
-                case (byte)ReportField.FieldType.MembersOfDomainAdmins:
+                case (byte)ReportField.FieldType.MembersOfDomainGuests:
                     if (Convert.ToBoolean(value))
                         return "(primaryGroupId=514)";
                     else
                         return "(!(primaryGroupId=514))";
 
-                case (byte)ReportField.FieldType.MemberScope:
+                case (byte)ReportField.FieldType.HasGroupMemberships:
                     if (Convert.ToBoolean(value))
                         return "(memberOf=*)";
                     else
@@ -413,7 +413,7 @@ namespace ADFastReporterLib
                     else
                         return "(&(accountExpires>=1)(accountExpires<=9223372036854775806))";
 
-                case (byte)ReportField.FieldType.MailEnabled:   /* Mailbox Enabled */
+                case (byte)ReportField.FieldType.AcceptMessagesFromEveryone:
                     // Yes matches objects with neither authOrig nor unauthOrig set. No matches
                     // objects that have either one.
                     if (Convert.ToBoolean(value))
@@ -428,7 +428,7 @@ namespace ADFastReporterLib
                         return "(|(!(msExchOmaAdminWirelessEnable=*))(!(msExchOmaAdminWirelessEnable" + bitwiseCompare + "=2)))";
                     return "(msExchOmaAdminWirelessEnable" + bitwiseCompare + "=2)";
 
-                case (byte)ReportField.FieldType.ExchangeOwaDisabled:  /* OWA Policy State */
+                case (byte)ReportField.FieldType.EmailAddressPolicyEnabled:
                     if (Convert.ToBoolean(value))
                         return "(!(msExchPoliciesExcluded=*))";
                     return "(msExchPoliciesExcluded={26491CFC-9E50-4857-861B-0CB8DF22B5D7})";
@@ -933,7 +933,7 @@ namespace ADFastReporterLib
                     break;
 
                 case (int)ReportField.FieldType.ShortInteger:
-                case (int)ReportField.FieldType.NormalAccount:
+                case (int)ReportField.FieldType.GPOUserVersion:
                     // The stored value must be a boxed short. Any operator other than Is/IsNot
                     // yields false.
                     if ((short)record.FieldItems[filter.FieldID] == short.Parse(filter.Value))
@@ -942,7 +942,7 @@ namespace ADFastReporterLib
                         filterValue = filter.Operation.OperatorType == FilterOperations.Operations.IsNot;
                     break;
 
-                case (int)ReportField.FieldType.SecurityGroup:
+                case (int)ReportField.FieldType.HasExternalMembers:
                     filterValue =
                         filter.Operation.OperatorType == FilterOperations.Operations.Is &&
                         (bool)record.FieldItems[filter.FieldID] == bool.Parse(filter.Value)
@@ -980,19 +980,19 @@ namespace ADFastReporterLib
                     break;
                 
                 // Int Counter local fields
-                case (int)ReportField.FieldType.GPOLinksCount:
+                case (int)ReportField.FieldType.BadPasswordCount:
                 case (int)ReportField.FieldType.MemberCount:
                 case (int)ReportField.FieldType.ManagedAccountsCount:
-                case (int)ReportField.FieldType.LockedNoOfLogons:
-                case (int)ReportField.FieldType.FailedNoOfLogons:
-                case (int)ReportField.FieldType.DirectMemberCount:
-                case (int)ReportField.FieldType.InheritedMemberCount:
+                case (int)ReportField.FieldType.ChildCount:
+                case (int)ReportField.FieldType.ChildUserCount:
+                case (int)ReportField.FieldType.ChildGroupCount:
+                case (int)ReportField.FieldType.ChildComputerCount:
                 case (int)ReportField.FieldType.AllMemberCount:
                 case (int)ReportField.FieldType.MemberofCount:
                     {
                         // Counter types. Members, InheritedMembers, ManagedAccount and MemberOf
                         // are not null-checked here, so a record without them throws. The
-                        // FieldType range LockedNoOfLogons..InheritedMemberCount depends on enum
+                        // FieldType range ChildCount..ChildComputerCount depends on enum
                         // order.
                         int intCounter = 0;
                         if (filter.Field.DataType == (int)ReportField.FieldType.MemberCount)
@@ -1001,11 +1001,11 @@ namespace ADFastReporterLib
                             intCounter = record.Members.Count() + record.InheritedMembers.Count();
                         else if (filter.Field.DataType == (int)ReportField.FieldType.ManagedAccountsCount)
                             intCounter = record.ManagedAccount.Count();
-                        else if ((filter.Field.DataType >= (int)ReportField.FieldType.LockedNoOfLogons && filter.Field.DataType <= (int)ReportField.FieldType.InheritedMemberCount))
+                        else if ((filter.Field.DataType >= (int)ReportField.FieldType.ChildCount && filter.Field.DataType <= (int)ReportField.FieldType.ChildComputerCount))
                             intCounter = (int)record.FieldItems[filter.FieldID];
                         else if (filter.Field.DataType == (int)ReportField.FieldType.MemberofCount)
                             intCounter = record.MemberOf.Count();
-                        else if (filter.Field.DataType == (int)ReportField.FieldType.GPOLinksCount)
+                        else if (filter.Field.DataType == (int)ReportField.FieldType.BadPasswordCount)
                             intCounter = Convert.ToInt32(record.FieldItems[filter.FieldID]);
 
                         switch (filter.Operation.OperatorType)
@@ -1047,19 +1047,19 @@ namespace ADFastReporterLib
                         }
                         break;
                     }
-                case (int)ReportField.FieldType.SAM:
-                case (int)ReportField.FieldType.Domain:
+                case (int)ReportField.FieldType.DistinguishedName:
+                case (int)ReportField.FieldType.DistinguishedNameList:
                 case (int)ReportField.FieldType.ManagedBy:
-                case (int)ReportField.FieldType.MailboxStore: /* Mailbox Store */
-                case (int)ReportField.FieldType.StorageGroup: /* Storage Group */
+                case (int)ReportField.FieldType.MailboxServer:
+                case (int)ReportField.FieldType.ForwardTo:
                     {
                         // Our friend - string equals cnd...
                         string fieldValue = (string)record.FieldItems[filter.FieldID];
                         fieldValue = fieldValue.ToLower();
                         string filterValue2 = filter.Value;
                         if (filter.Field.DataType == (int)ReportField.FieldType.ManagedBy || 
-                            filter.Field.DataType == (int)ReportField.FieldType.MailboxStore || 
-                            filter.Field.DataType == (int)ReportField.FieldType.StorageGroup)
+                            filter.Field.DataType == (int)ReportField.FieldType.MailboxServer || 
+                            filter.Field.DataType == (int)ReportField.FieldType.ForwardTo)
                             filterValue2 = ADHelper.ProcessDN(filter.Value, Options.DNFormat);
 
                         switch (filter.Operation.OperatorType)
@@ -1082,19 +1082,19 @@ namespace ADFastReporterLib
 
                 case (int)ReportField.FieldType.Name: /* Name */
                 case (int)ReportField.FieldType.SamAccountType:
-                case (int)ReportField.FieldType.SamAccountName: /* SAM Name */
-                case (int)ReportField.FieldType.UPN: /* UPN */
-                case (int)ReportField.FieldType.NetBiosDomain: /* Netbios Domain */
-                case (int)ReportField.FieldType.DisplayName: /* DisplayName */
-                case (int)ReportField.FieldType.ExchHomeServer: /* Exch Home Server */
-                case (int)ReportField.FieldType.MADbName: /* Mailbox Database */
-                case (int)ReportField.FieldType.OMAUrl: /* OMA Url */
+                case (int)ReportField.FieldType.LastLogonDomainController:
+                case (int)ReportField.FieldType.ManagerAccountType:
+                case (int)ReportField.FieldType.ManagerDescription:
+                case (int)ReportField.FieldType.GPOLinkedObjects:
+                case (int)ReportField.FieldType.GPOLinkedSites:
+                case (int)ReportField.FieldType.GPOLinkedOUs:
+                case (int)ReportField.FieldType.GPOLinkedDomains:
                 case (int)ReportField.FieldType.Sid:
 
-                case (int)ReportField.FieldType.SPN: /* SPN */
-                case (int)ReportField.FieldType.OperatingSystem: /* Operating System */
-                case (int)ReportField.FieldType.OperatingSystemServicePack: /* Operating System SP */
-                case (int)ReportField.FieldType.OperatingSystemVersion: /* Operating System Version */
+                case (int)ReportField.FieldType.IPv4Address:
+                case (int)ReportField.FieldType.IPv6Address:
+                case (int)ReportField.FieldType.RdsProfilePath:
+                case (int)ReportField.FieldType.RdsHomeFolder:
 
                     {
                         // This are all string fields, not mandatory - not case sensitive
@@ -1206,14 +1206,14 @@ namespace ADFastReporterLib
 
                     break;
 
-                case (int)ReportField.FieldType.EAS: /* Exchange EAS */
-                case (int)ReportField.FieldType.Mailbox: /* Mailbox */
-                case (int)ReportField.FieldType.MobileSMS: /* Mobile SMS */
-                case (int)ReportField.FieldType.MobileSync: /* Mobile Sync */
-                case (int)ReportField.FieldType.MobileWMS: /* Mobile WMS */
-                case (int)ReportField.FieldType.MobilePush: /* Mobile Push Email */
+                case (int)ReportField.FieldType.OwaEnabled:
+                case (int)ReportField.FieldType.Pop3Enabled:
+                case (int)ReportField.FieldType.Imap4Enabled:
+                case (int)ReportField.FieldType.MapiEnabled:
+                case (int)ReportField.FieldType.HasPhoto:
+                case (int)ReportField.FieldType.HasLinkedGPO:
                 case (int)ReportField.FieldType.ExchangeOMA:
-                case (int)ReportField.FieldType.ExchangeOwaDisabled:
+                case (int)ReportField.FieldType.EmailAddressPolicyEnabled:
                     // The stored value must be a boxed bool. Only Equals and NotEquals can produce
                     // true.
                     if (Convert.ToBoolean(filter.Value) == (bool)record.FieldItems[filter.FieldID])
@@ -1222,12 +1222,12 @@ namespace ADFastReporterLib
                         filterValue = filter.Operation.OperatorType == FilterOperations.Operations.NotEquals;
                     break;
 
-                case (int)ReportField.FieldType.WhenCreated:
+                case (int)ReportField.FieldType.FileTimeDate:
                 case (int)ReportField.FieldType.WhenChanged:                /* Modified Date */
-                case (int)ReportField.FieldType.PasswordLastSet: /* Pwd last set */
+                case (int)ReportField.FieldType.LastLogon:
                 case (int)ReportField.FieldType.AccountExpireDate:
-                case (int)ReportField.FieldType.GPOLinksLastModified:
-                case (int)ReportField.FieldType.MailLastExchangeLogonTime:
+                case (int)ReportField.FieldType.BadPasswordTime:
+                case (int)ReportField.FieldType.PasswordExpiryDate:
                     {
                         object val = record.FieldItems[filter.FieldID];
                         DateTime fieldValue = DateTime.MinValue;
@@ -1390,7 +1390,7 @@ namespace ADFastReporterLib
                         break;
                     }
 
-                case (int)ReportField.FieldType.Server:
+                case (int)ReportField.FieldType.LinkedGPOs:
                     {
                         if (filter.Operation.OperatorType == FilterOperations.Operations.Contains)
                             filterValue = ((string)record.FieldItems[filter.FieldID]).IndexOf(filter.Value, StringComparison.OrdinalIgnoreCase) >= 0;
@@ -1399,7 +1399,7 @@ namespace ADFastReporterLib
                         break;
                     }
 
-                case (int)ReportField.FieldType.Site:
+                case (int)ReportField.FieldType.NetworkAccessPermission:
                     // Exact, case-sensitive comparison.
                     if ((string)record.FieldItems[filter.FieldID] == filter.Value)
                         filterValue = filter.Operation.OperatorType == FilterOperations.Operations.Equals;
@@ -1407,7 +1407,7 @@ namespace ADFastReporterLib
                         filterValue = filter.Operation.OperatorType == FilterOperations.Operations.NotEquals;
                     break;
 
-                case (int)ReportField.FieldType.UserAccountControl:   /* Unknown Flags */
+                case (int)ReportField.FieldType.LogonScript:
                 case (int)ReportField.FieldType.AccountDisabled:
                 case (int)ReportField.FieldType.HomedirRequired:
                 case (int)ReportField.FieldType.Lockout:
@@ -1427,14 +1427,14 @@ namespace ADFastReporterLib
                 case (int)ReportField.FieldType.PasswordExpired:
                 case (int)ReportField.FieldType.TrustedToAuthForDelegation:
 
-                case (int)ReportField.FieldType.AdminCount:
+                case (int)ReportField.FieldType.MustChangePassword:
                 case (int)ReportField.FieldType.MembersOfDomainControllers:
                 case (int)ReportField.FieldType.MembersOfDomainUsers:
-                case (int)ReportField.FieldType.MembersOfDomainAdmins:
-                case (int)ReportField.FieldType.MemberScope:
-                case (int)ReportField.FieldType.CriticalSystemObject:
+                case (int)ReportField.FieldType.MembersOfDomainGuests:
+                case (int)ReportField.FieldType.HasGroupMemberships:
+                case (int)ReportField.FieldType.ProtectedFromDeletion:
                 case (int)ReportField.FieldType.NeverExpires:
-                case (int)ReportField.FieldType.MailEnabled:
+                case (int)ReportField.FieldType.AcceptMessagesFromEveryone:
                
                     // The operator is ignored. It always compares for equality with the Yes/No
                     // value.
