@@ -370,10 +370,10 @@ namespace ADFastReporter
             // down.
             string objectsFilter = "(objectClass=*)";
             if (ReportField.IsMemberType(selectedField.DataType)) objectsFilter = "(|(objectClass=user)(objectClass=contact)(objectClass=group))";
-            else if (selectedField.DataType == 8 || ReportField.IsMembershipType(selectedField.DataType)) objectsFilter = "(objectClass=group)";
-            else if (selectedField.DataType == 62) objectsFilter = "(|(objectClass=user)(objectClass=contact)(objectClass=group)(objectClass=computer))";
-            else if (selectedField.DataType == 63) objectsFilter = "(|(objectClass=user)(objectClass=contact)(objectClass=group))";
-            else if (selectedField.DataType == 72) objectsFilter = "(&(|(objectClass=user)(objectClass=contact)(objectClass=group))(proxyAddresses=*)(!showInAdvancedViewOnly=TRUE))";
+            else if (selectedField.DataType == (int)ReportField.FieldType.PrimaryGroup || ReportField.IsMembershipType(selectedField.DataType)) objectsFilter = "(objectClass=group)";
+            else if (selectedField.DataType == (int)ReportField.FieldType.ManagedAccounts) objectsFilter = "(|(objectClass=user)(objectClass=contact)(objectClass=group)(objectClass=computer))";
+            else if (selectedField.DataType == (int)ReportField.FieldType.ManagedBy) objectsFilter = "(|(objectClass=user)(objectClass=contact)(objectClass=group))";
+            else if (selectedField.DataType == (int)ReportField.FieldType.ForwardTo) objectsFilter = "(&(|(objectClass=user)(objectClass=contact)(objectClass=group))(proxyAddresses=*)(!showInAdvancedViewOnly=TRUE))";
 
             // Escaping keeps any *, ( or ) the user typed as literal text, so only the trailing *
             // added below acts as a wildcard.
@@ -803,9 +803,9 @@ namespace ADFastReporter
                     panelFilterItem.Controls.Add(CreateTextBox(filter.Value));
                 else if (ReportField.UseBoolCB(filter.Field.DataType))
                     panelFilterItem.Controls.Add(CreateBoolCB(filter.Value));
-                else if (filter.Field.DataType >= 21 && filter.Field.DataType<=41)
+                else if (filter.Field.DataType >= (int)ReportField.FieldType.LogonScript && filter.Field.DataType <= (int)ReportField.FieldType.TrustedToAuthForDelegation)
                     panelFilterItem.Controls.Add(CreateBoolCB(filter.Value, valueUSRACCTag));
-                else if (filter.Field.DataType == 6)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.SamAccountType)
                     panelFilterItem.Controls.Add(CreateAccTypeCB(new KeyValuePair<string, int>(ReportField.GetSamAccType(Convert.ToInt32(filter.Value)), Convert.ToInt32(filter.Value))));
                 else if (ReportField.UseContainerControls(filter.Field.DataType))
                 {
@@ -818,17 +818,17 @@ namespace ADFastReporter
                     panelFilterItem.Height = (itemHeight * 2);
                     panelFilterItem.Controls.AddRange(CreateADOFilter(filter.Value));
                 }
-                else if (filter.Field.DataType == 16)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.GroupType)
                     panelFilterItem.Controls.Add(CreateGroupTypeCB(new KeyValuePair<string, long>(ReportField.GetGroupType(Convert.ToInt64(filter.Value)), Convert.ToInt64(filter.Value))));
-                else if (filter.Field.DataType == 42)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.GroupScope)
                     panelFilterItem.Controls.Add(CreateGroupScopeCB(new KeyValuePair<string, int>(ReportField.GetGroupScope(Convert.ToInt32(filter.Value)), Convert.ToInt32(filter.Value))));
-                else if (filter.Field.DataType == 20)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.GPOState)
                     panelFilterItem.Controls.Add(CreateGPOStateCB(new KeyValuePair<string, int>(ReportField.GetGPOState(Convert.ToInt32(filter.Value)), Convert.ToInt32(filter.Value))));
-                else if (filter.Field.DataType == 18)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.SystemFlag)
                     panelFilterItem.Controls.Add(CreateSysFlagsCB(new KeyValuePair<string, long>(ReportField.GetSysFlag(Convert.ToInt64(filter.Value)), Convert.ToInt64(filter.Value))));
-                else if (filter.Field.DataType == 64)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.ObjectType)
                     panelFilterItem.Controls.Add(CreateObjectTypeCB(filter.Value));
-                else if (filter.Field.DataType == 84)
+                else if (filter.Field.DataType == (int)ReportField.FieldType.NetworkAccessPermission)
                     panelFilterItem.Controls.Add(CreateDialInCB(filter.Value));
                 else if (ReportField.UseDateControls(filter.Field.DataType))
                     panelFilterItem.Controls.AddRange(CreateDateFilter(filter.Operation.OperatorType, filter.Value));
@@ -927,11 +927,11 @@ namespace ADFastReporter
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateBoolCB());
                 }
-                else if (fieldObj.DataType >= 21 && fieldObj.DataType <= 41)
+                else if (fieldObj.DataType >= (int)ReportField.FieldType.LogonScript && fieldObj.DataType <= (int)ReportField.FieldType.TrustedToAuthForDelegation)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateBoolCB("", valueUSRACCTag));
                 }
-                else if (fieldObj.DataType == 6)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.SamAccountType)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateAccTypeCB());
                 }
@@ -945,27 +945,27 @@ namespace ADFastReporter
                     ((Panel)((ComboBox)sender).Parent).Height = 2 * itemHeight;
                     ((ComboBox)sender).Parent.Controls.AddRange(CreateContainerFilter());
                 }
-                else if (fieldObj.DataType == 16)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.GroupType)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateGroupTypeCB());
                 }
-                else if (fieldObj.DataType == 42)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.GroupScope)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateGroupScopeCB());
                 }
-                else if (fieldObj.DataType == 20)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.GPOState)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateGPOStateCB());
                 }
-                else if (fieldObj.DataType == 18)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.SystemFlag)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateSysFlagsCB());
                 }
-                else if (fieldObj.DataType == 64)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.ObjectType)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateObjectTypeCB());
                 }
-                else if (fieldObj.DataType == 84)
+                else if (fieldObj.DataType == (int)ReportField.FieldType.NetworkAccessPermission)
                 {
                     ((ComboBox)sender).Parent.Controls.Add(CreateDialInCB());
                 }
