@@ -193,6 +193,21 @@ public class GPOFieldProcessor : IFieldProcessor
     }
 
     /// <summary>
+    /// The lower-case GPO DNs of a gPLink value, whose entries read "[LDAP://DN;status]". Entries
+    /// too short to hold a link are skipped.
+    /// </summary>
+    private static List<string> GetLinkedGPODns(object gPLink)
+    {
+        List<string> gpoDns = new List<string>();
+        foreach (string gpo in Convert.ToString(gPLink).Split(new char[] { ']', }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            if (string.IsNullOrWhiteSpace(gpo) || gpo.Length < 10) continue;
+            gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
+        }
+        return gpoDns;
+    }
+
+    /// <summary>
     /// This loads every site in the configuration partition that has a gPLink. Any failure is
     /// swallowed and leaves the cache partly filled or empty, and it stays that way.
     /// </summary>
@@ -221,15 +236,7 @@ public class GPOFieldProcessor : IFieldProcessor
                         {
                             foreach (SearchResult result in searchResultCollection)
                             {
-                                // Entries too short to hold a link are skipped.
-                                string[] GPOs = Convert.ToString(result.Properties["gPLink"][0]).Split(new char[] { ']', }, StringSplitOptions.RemoveEmptyEntries);
-                                List<string> gpoDns = new List<string>();
-                                foreach (string gpo in GPOs)
-                                {
-                                    if (string.IsNullOrWhiteSpace(gpo) || gpo.Length < 10) continue;
-                                    gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
-                                }
-                                SiteGPOLinkCache.Add((string)result.Properties["distinguishedName"][0], gpoDns);
+                                SiteGPOLinkCache.Add((string)result.Properties["distinguishedName"][0], GetLinkedGPODns(result.Properties["gPLink"][0]));
                             }
                         }
                     }
@@ -263,17 +270,7 @@ public class GPOFieldProcessor : IFieldProcessor
                 {
                     foreach (SearchResult result in searchResultCollection)
                     {
-                        string[] GPOs = Convert.ToString(result.Properties["gPLink"][0]).Split(new char[] { ']', }, StringSplitOptions.RemoveEmptyEntries);
-                        List<string> gpoDns = new List<string>();
-                        foreach (string gpo in GPOs)
-                        {
-                            // Entries too short to hold a link are skipped.
-                            if (!string.IsNullOrWhiteSpace(gpo) && gpo.Length >= 10)
-                            {
-                                gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
-                            }
-                        }
-                        OUGPOLinkCache.Add((string)result.Properties["distinguishedName"][0], gpoDns);
+                        OUGPOLinkCache.Add((string)result.Properties["distinguishedName"][0], GetLinkedGPODns(result.Properties["gPLink"][0]));
                     }
                 }
             }
@@ -305,13 +302,7 @@ public class GPOFieldProcessor : IFieldProcessor
                 {
                     if (domainEntry.Properties.Contains("gPLink"))
                     {
-                        string[] GPOs = Convert.ToString(domainEntry.Properties["gPLink"][0]).Split(new char[] { ']', }, StringSplitOptions.RemoveEmptyEntries);
-                        List<string> gpoDns = new List<string>();
-                        foreach (string gpo in GPOs)
-                        {
-                            if (string.IsNullOrWhiteSpace(gpo) || gpo.Length < 10) continue;
-                            gpoDns.Add(gpo.Remove(gpo.Length - 2).Substring(8).ToLower());
-                        }
+                        List<string> gpoDns = GetLinkedGPODns(domainEntry.Properties["gPLink"][0]);
                         // Domains are keyed by DNS name, which is reported as is without DN
                         // formatting.
                         DomainGPOLinkCache.Add(domain.Name, gpoDns);
