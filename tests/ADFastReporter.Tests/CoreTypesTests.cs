@@ -5,6 +5,7 @@ using ADFastReporter.Database;
 using ADFastReporter.FieldProcessor;
 using ADFastReporter.Models;
 using ADFastReporter.Models.ReportFields;
+using ADFastReporter.Services;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
@@ -110,5 +111,20 @@ public class CoreTypesTests
 
         // The NIS2 migration's plain text fields carry DataType 0.
         Assert.IsType<StringFieldProcessor>(factory.GetProcessor((FieldDataTypes)0));
+    }
+
+    [Fact]
+    public async Task ADormantPrivilegedAccountIsDueForItsUrgentReviewInAWeek()
+    {
+        var dormantAdmin = new NIS2AccountData
+        {
+            UserPrincipalName = "old.admin@adfr.test", LastLogonTimestamp = DateTime.UtcNow.AddDays(-90),
+            MemberOf = { "CN=Domain Admins,CN=Users,DC=adfr,DC=test" }
+        };
+
+        var review = (await new NIS2SecurityService(null, null).GenerateAccessReviewReportAsync(new List<NIS2AccountData> { dormantAdmin })).Single();
+
+        Assert.Equal(("Urgent", "Critical"), (review.Status, review.Priority));
+        Assert.InRange(review.NextDueDate, DateTime.UtcNow.AddDays(6), DateTime.UtcNow.AddDays(7));
     }
 }

@@ -536,23 +536,23 @@ namespace ADFastReporter.Services
         }
 
         /// <summary>
-        /// Rules are checked in precedence order: Quarterly, then Semi-annual, then Annual, then
-        /// Immediate. A dormant privileged account therefore gets 90 days, not 7. "Semi-annual" is
-        /// matched before "Annual", whose case-sensitive test also matches the "Enterprise Access -
-        /// Annual" text.
+        /// Rules are checked in precedence order: Immediate, then Quarterly, then Semi-annual, then
+        /// Annual, so a dormant privileged account gets 7 days, as its Urgent status asks.
+        /// "Semi-annual" is matched before "Annual", whose case-sensitive test also matches the
+        /// "Enterprise Access - Annual" text.
         /// </summary>
         private DateTime CalculateNextReviewDate(List<string> reviewTypes)
         {
             var baseDate = DateTime.UtcNow;
 
+            if (reviewTypes.Any(r => r.Contains("Immediate")))
+                return baseDate.AddDays(7);
             if (reviewTypes.Any(r => r.Contains("Quarterly")))
                 return baseDate.AddDays(90);
             if (reviewTypes.Any(r => r.Contains("Semi-annual")))
                 return baseDate.AddDays(180);
             if (reviewTypes.Any(r => r.Contains("Annual")))
                 return baseDate.AddDays(365);
-            if (reviewTypes.Any(r => r.Contains("Immediate")))
-                return baseDate.AddDays(7);
 
             return baseDate.AddDays(30); // Default monthly review
         }
