@@ -155,10 +155,7 @@ namespace ADFastReporterLib
                 {
                     // this is the end ... we have portable version
                     dbExists = File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), DBFilePath));
-                    // Portable case: the bare file name is relative, so it resolves against the
-                    // current working directory, not the executable folder checked on the line
-                    // above.
-                    dbPath = DBFilePath;
+                    dbPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), DBFilePath);
                 }
             }
             
