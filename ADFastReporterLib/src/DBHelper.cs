@@ -277,9 +277,10 @@ namespace ADFastReporterLib
                 // in order, and later steps rely on rows and columns added by earlier ones.
                 if (dbVersion < DB_VERSION)
                 {
-                    // No transaction wraps the steps. If one throws, the statements already run
-                    // stay in the file while DB_VERSION keeps its old value, so the next start
-                    // repeats those steps from the beginning.
+                    // One transaction wraps the steps and the version write. If one throws, the
+                    // statements already run are rolled back with it, so the next start repeats
+                    // the steps on the file as it was.
+                    SQLiteTransaction sqlTransaction = this.dbConnection.BeginTransaction();
                     try
                     {
                         if (dbVersion < 4)
@@ -1117,9 +1118,11 @@ namespace ADFastReporterLib
                                 commandUpdate.ExecuteNonQuery();
                             }                            
                         }
+                        sqlTransaction.Commit();
                     }
                     catch (Exception ex)
                     {
+                        sqlTransaction.Rollback();
                         ExceptionHelperLog.Log(ex, "DB Upgrade failed.");
                         throw new ApplicationException("Unexpected database error!", ex);
                     }                    

@@ -75,6 +75,41 @@ namespace ADFastReporterLib.Tests
         }
 
         [Fact]
+        public void AFailedUpgradeLeavesTheDatabaseAsItWasSoTheNextStartUpgradesIt()
+        {
+            string copy = Path.Combine(Path.GetTempPath(), "adfr-upgrade-" + Guid.NewGuid().ToString("N") + ".db");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "ADFastReporterFreeDB.db"), copy);
+            string previousLocation = Options.DBLocation;
+            try
+            {
+                // Step 10 stops the upgrade, after steps 4 to 9 ran, when the attribute counter is not
+                // where it expects.
+                Execute(copy, "update sqlite_sequence set seq = 1300 where name = 'ATTRIBUTES'");
+                Options.DBLocation = copy;
+                Assert.False(new DBHelper().Init());
+                Execute(copy, "update sqlite_sequence set seq = 1287 where name = 'ATTRIBUTES'");
+                Assert.True(new DBHelper().Init());
+                Assert.Equal("23", new DBHelper().ReadSetting("DB_VERSION"));
+            }
+            finally
+            {
+                Options.DBLocation = previousLocation;
+                SQLiteConnection.ClearAllPools();
+                File.Delete(copy);
+            }
+        }
+
+        private static void Execute(string dbFile, string sql)
+        {
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + dbFile))
+            using (SQLiteCommand command = new SQLiteCommand(sql, connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
         public void ConnectionsAreAddedReadEditedAndDeleted()
         {
             string id = Guid.NewGuid().ToString();
