@@ -2522,7 +2522,9 @@ namespace ADFastReporterLib
     #region GetBadPwdCount
     private object GetBadPWDCount(SearchResult value, ReportRecord record)
     {
-      if (record.ExtraFieldItems.ContainsKey("badpwdcount"))
+      // Only a DC already compared by GetBadPwdTime gives the saved count at once; each other DC
+      // is compared first.
+      if (record.ExtraFieldItems.ContainsKey(domainControllerName + "_badpasswordtime"))
         return record.ExtraFieldItems["badpwdcount"];
 
       // GetBadPwdTime sets "badpwdcount" only when this DC's time is newer than the saved one. If

@@ -13,8 +13,8 @@ namespace ADFastReporter.Models.ReportFields
         private static object GetBadPWDCount(SearchResult value, ReportRecord record, String domainControllerName)
         {
             // The count is cached per record in ExtraFieldItems and is shared with the bad
-            // password time field.
-            if (record.ExtraFieldItems.ContainsKey("badpwdcount"))
+            // password time field. Only a domain controller already compared gives it at once.
+            if (record.ExtraFieldItems.ContainsKey($"{domainControllerName}_badpasswordtime"))
             {
                 return record.ExtraFieldItems["badpwdcount"];
             }
