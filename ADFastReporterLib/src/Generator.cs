@@ -2166,23 +2166,24 @@ namespace ADFastReporterLib
       if (CancelReport)
         return;
 
+      // This records the parent-to-child link in GroupCache only for edges found from the
+      // directory, also for a group already visited for this object, so a later object that
+      // reaches the parent alone still gets the link. Edges replayed from the cache
+      // (cached == true) are already stored and must not be appended again.
+      if (level > 0 && !string.IsNullOrEmpty(parentGroup) && !cached)
+      {
+        // The parent key always exists here, because the caller inserted it with a null list
+        // before it recursed into this level.
+        if (GroupCache[parentGroup] == null)
+          GroupCache[parentGroup] = new List<string>();
+
+        GroupCache[parentGroup].Add(currentGroup);
+      }
+
       if (!inheritedMemberships.Contains(currentGroup))
       {
         if (level > 0)
           inheritedMemberships.Add(currentGroup);
-
-        // This records the parent-to-child link in GroupCache only for edges found from the
-        // directory. Edges replayed from the cache (cached == true) are already stored and must
-        // not be appended again.
-        if (level > 0 && !string.IsNullOrEmpty(parentGroup) && !cached)
-        {
-          // The parent key always exists here, because the caller inserted it with a null list
-          // before it recursed into this level.
-          if (GroupCache[parentGroup] == null)
-            GroupCache[parentGroup] = new List<string>();
-
-          GroupCache[parentGroup].Add(currentGroup);
-        }
 
         if (!GroupCache.ContainsKey(currentGroup))
         {

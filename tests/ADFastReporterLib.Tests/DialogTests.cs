@@ -93,6 +93,22 @@ namespace ADFastReporterLib.Tests
         }
 
         [Fact]
+        public void InheritedGroupsOfAGroupKeepTheParentsAnEarlierObjectReachedThroughAnotherGroup()
+        {
+            // Domain Admins and Enterprise Admins share their parents, Administrators among them.
+            const string domainAdmins = "CN=Domain Admins,CN=Users,DC=adfr,DC=test", enterpriseAdmins = "CN=Enterprise Admins,CN=Users,DC=adfr,DC=test";
+            Generator generator = new Generator(DirectoryConnection(), null, null, true, Options.DN_CN_CONT);
+            typeof(Generator).GetField("domainControllerName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(generator, Server);
+            List<string> both = new List<string>(), enterpriseOnly = new List<string>();
+            foreach (string group in new[] { domainAdmins, enterpriseAdmins })
+                Call(generator, "GetInheritedMemberships", both, group, 0, "", false);
+            Call(generator, "GetInheritedMemberships", enterpriseOnly, enterpriseAdmins, 0, "", false);
+
+            Assert.Contains(both, group => group.StartsWith("CN=Administrators,", StringComparison.OrdinalIgnoreCase));
+            Assert.Equal(both.OrderBy(group => group), enterpriseOnly.OrderBy(group => group));
+        }
+
+        [Fact]
         public void ASavedRunIsLoadedAndExportedAsCsvExcelAndHtmlAndATableAsCsv()
         {
             ReportType users = new ReportType(10);
