@@ -154,8 +154,8 @@ namespace ADFastReporterLib
                 if (!dbExists)
                 {
                     // this is the end ... we have portable version
-                    dbExists = File.Exists(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), DBFilePath));
                     dbPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), DBFilePath);
+                    dbExists = File.Exists(dbPath);
                 }
             }
             
